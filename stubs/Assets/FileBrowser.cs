@@ -1,0 +1,30 @@
+// Stand-in for the Native File Browser asset: prints the dialog's title and reads the chosen path from standard input.
+using System;
+
+public static class FileBrowser
+{
+    public static void OpenFilePanel(string title, string startingDirectory, string[] extensionArray, string buttonName, Action<bool, string> onDone)
+    {
+        Console.WriteLine("[" + title + "] path (" + string.Join(" ", extensionArray ?? new string[0]) + "), empty line cancels:");
+        Answer(onDone);
+    }
+
+    public static void SaveFilePanel(string title, string message, string startingDirectory, string defaultName, string[] extensionArray, string buttonName, Action<bool, string> onDone)
+    {
+        Console.WriteLine("[" + title + "] " + message + " path (" + string.Join(" ", extensionArray ?? new string[0]) + "), empty line cancels:");
+        Answer(onDone);
+    }
+
+    static void Answer(Action<bool, string> onDone)
+    {
+        string path = Console.In.ReadLine();
+        if (string.IsNullOrWhiteSpace(path))
+        {
+            onDone(true, null);
+        }
+        else
+        {
+            onDone(false, path.Trim());
+        }
+    }
+}

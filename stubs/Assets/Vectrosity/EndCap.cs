@@ -1,0 +1,12 @@
+// Stand-in for the Vectrosity asset's EndCap.
+namespace Vectrosity
+{
+    public enum EndCap
+    {
+        Front,
+        Back,
+        Both,
+        Mirror,
+        None
+    }
+}

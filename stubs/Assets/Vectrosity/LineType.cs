@@ -1,0 +1,10 @@
+// Stand-in for the Vectrosity asset's LineType.
+namespace Vectrosity
+{
+    public enum LineType
+    {
+        Continuous,
+        Discrete,
+        Points
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.SceneManagement.SceneManager (engine not available here): one scene.
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static string ActiveSceneName = "Main"; // host/test only
+
+        public static Scene GetActiveScene() => new Scene(ActiveSceneName);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.EventSystems.BaseEventData (engine not available here).
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem)
+        {
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for Unity's UnityEngine.EventSystems.EventTrigger (engine not available here).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.EventSystems
+{
+    public class EventTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
+    {
+        [Serializable]
+        public class TriggerEvent : UnityEvent<BaseEventData>
+        {
+        }
+
+        [Serializable]
+        public class Entry
+        {
+            public EventTriggerType eventID = EventTriggerType.PointerClick;
+            public TriggerEvent callback = new TriggerEvent();
+        }
+
+        public List<Entry> triggers = new List<Entry>();
+
+        void Execute(EventTriggerType id, BaseEventData eventData)
+        {
+            foreach (Entry entry in triggers.ToArray())
+            {
+                if (entry.eventID == id && entry.callback != null)
+                {
+                    entry.callback.Invoke(eventData);
+                }
+            }
+        }
+
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.PointerDown, eventData);
+        }
+
+        public virtual void OnPointerUp(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.PointerUp, eventData);
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            Execute(EventTriggerType.PointerClick, eventData);
+        }
+    }
+}
