@@ -3,7 +3,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
-using UnityEngine.PostProcessing;
 
 public class BlockINI : MonoBehaviour
 {
@@ -102,7 +101,7 @@ public class BlockINI : MonoBehaviour
                 {
                     settings.ColorRow = row;
                     Command.CmdBlockSelectColor(row.ID);
-                    BlockUI.Instance.ChangeBlockColor(row);
+                    BlockUI.Instance.ChangeBlockColor();
                 }
             }
             string sColor = m_Ini.GetString("Main", "color", ColorToHex(new Color(0.22f, 0.65f, 0.74f, 1f)));
@@ -315,7 +314,7 @@ public class BlockINI : MonoBehaviour
                 {
                     settings.ColorRow = row;
                     Command.CmdBlockSelectColor(row.ID);
-                    BlockUI.Instance.ChangeBlockColor(row);
+                    BlockUI.Instance.ChangeBlockColor();
                 }
             }
             string sColor = m_Ini.GetString("Main", "color", ColorToHex(new Color(0.22f, 0.65f, 0.74f, 1f)));

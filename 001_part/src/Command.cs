@@ -1,11 +1,9 @@
-using BuildingBlockAPI;
 using Newtonsoft.Json;
 using System.IO;
 using System;
 using Ionic.Zip;
 using System.Linq;
 using System.Collections.Generic;
-using DG.Tweening;
 using UnityEngine;
 using I2.Loc;
 

@@ -21,6 +21,8 @@ public class UIHotKey : MonoBehaviour {
         HingeTool,                      //铰链旋转
 
         ColorPickerTool,                //拾色器
+        BoxDeleteTool,
+        InactiveModeTool,
     }
 
 

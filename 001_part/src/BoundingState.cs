@@ -1,0 +1,5 @@
+public enum BoundingState
+{
+    Selected,
+    Connected
+}

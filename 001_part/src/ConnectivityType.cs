@@ -1,0 +1,9 @@
+public enum ConnectivityType
+{
+    Field,
+    Custom2DField = Field,
+    Axel,
+    Fixed,
+    Hinge,
+    Ball
+}

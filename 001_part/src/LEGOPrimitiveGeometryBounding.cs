@@ -1,0 +1,4 @@
+public class LEGOPrimitiveGeometryBounding
+{
+    public LEGOPrimitiveBoundingAABB AABB;
+}

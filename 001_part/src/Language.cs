@@ -1,0 +1,4 @@
+public static class Language
+{
+    public static string LocalLanguage = "Chinese";
+}

@@ -1,0 +1,5 @@
+public enum MessageBoxResult
+{
+    IDOK = 1,
+    IDCANCEL = 2,
+}
