@@ -56,7 +56,7 @@ public class BlockINI : MonoBehaviour
             if (sSound == "On" || sSound == "")
             {
                 settings.SoundBtn.isOn = false;
-                SoundController.IsSound = false;
+                SoundController.IsSound = true;
             }
 
             string sOutline = m_Ini.GetString("Main", "Outline", "On");
@@ -180,7 +180,7 @@ public class BlockINI : MonoBehaviour
         int nIndex = 0;
         for(int i=1;i<=3;i++)
         {
-            string path = m_Ini.GetString("Main", i.ToString(), "");
+            string path = m_Ini.GetString("Main", "jSave" + i, "");
             if (File.Exists(path))
             {
                 array[nIndex] = path;
@@ -190,7 +190,7 @@ public class BlockINI : MonoBehaviour
 
         for(int i=0;i<3;i++)
         {
-            m_Ini.SetString("Main", (i + 1).ToString(),array[i]);
+            m_Ini.SetString("Main", "jSave" + (i + 1), array[i]);
 
         }
         m_Ini.SaveIni();

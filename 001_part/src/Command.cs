@@ -194,6 +194,7 @@ public class Command
     public static void CmdExitContestMode()
     {
         WinAPI.MessageBox("已退出测试模式", "提示", MessageBoxType.MB_OK);
+        Global.ContestMode = false;
         
         Debug.Log("CmdExitContestMode");
     }
@@ -472,7 +473,7 @@ public class Command
             blockIns.transform.rotation = block.Rotation;
             blockIns.ShowMode = true;
             blockIns.Load();
-            blockIns.transform.Find("Edge").gameObject.layer = 31;
+            blockIns.transform.Find(BlockContainer.NodeName).gameObject.layer = 31;
             if (bounds.extents.magnitude == 0)
             {
                 bounds = blockIns.AABB;
@@ -695,7 +696,7 @@ public class Command
             blockIns.transform.rotation = block.transform.rotation;
             blockIns.ShowMode = true;
             blockIns.Load();
-            blockIns.transform.Find("Edge").gameObject.layer = 31;
+            blockIns.transform.Find(BlockContainer.NodeName).gameObject.layer = 31;
             if (bounds.extents.magnitude == 0)
             {
                 bounds = blockIns.AABB;

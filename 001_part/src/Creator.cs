@@ -314,10 +314,7 @@ public class Creator : MachineBehaviour
             zip.Password = Global.PW;
             if (zip.ContainsEntry(GroupsEntry))
             {
-                // GroupManager.Save 返回的是整个缓冲区，末尾可能有 0
-                byte[] xml = Extract(zip, GroupsEntry);
-                MemoryStream ms = new MemoryStream(xml, 0, Array.LastIndexOf(xml, (byte)'>') + 1);
-                groups = ((GroupManager)new XmlSerializer(typeof(GroupManager)).Deserialize(ms)).Groups;
+                groups = ((GroupManager)new XmlSerializer(typeof(GroupManager)).Deserialize(new MemoryStream(Extract(zip, GroupsEntry)))).Groups;
             }
             return JsonConvert.DeserializeObject<Creation>(Encoding.UTF8.GetString(Extract(zip, CreationEntry)), JsonSettings);
         }

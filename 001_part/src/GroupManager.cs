@@ -185,7 +185,7 @@ public class GroupManager
         MemoryStream ms = new MemoryStream();
         se.Serialize(ms, this);
         ms.Position = 0;
-        return ms.GetBuffer();
+        return ms.ToArray();
     }
 
     public void OnLoad()

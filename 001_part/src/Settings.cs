@@ -30,7 +30,7 @@ public class Settings : MonoBehaviour
         // INI 中 Sound=On 对应 声音按钮关闭（与 BlockINI.InitINI 一致）
         SoundBtn.onValueChanged.AddListener(isOn =>
         {
-            SoundController.IsSound = isOn;
+            SoundController.IsSound = !isOn;
             BlockINI.Instance.SetValue("Main", "Sound", isOn ? "Off" : "On");
         });
         OutlineBtn.onValueChanged.AddListener(isOn =>

@@ -138,7 +138,7 @@ public class SoundController : MonoBehaviour {
     {
         if (!IsSound)
             return;
-        Controller.PlayOneShot(PopUp);
+        Controller.PlayOneShot(SwitchTool);
     }
 
     public void PlaySound(Sound sound)
