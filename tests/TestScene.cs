@@ -38,4 +38,25 @@ public static class TestScene
         SceneBuilder.Build(dataPath);
         return dataPath;
     }
+
+    // typed host commands, as a person gives them (README); a file dialog reads its answer from Answer
+    public static void Do(params string[] lines)
+    {
+        foreach (string line in lines)
+        {
+            Program.Run(line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+    }
+
+    public static void Answer(params string[] answers)
+    {
+        Console.SetIn(new StringReader(string.Join("\n", answers) + "\n"));
+    }
+
+    // the "mouse x y" command that points at a world point
+    public static string MouseAt(Vector3 world)
+    {
+        Vector3 p = Camera.main.WorldToScreenPoint(world);
+        return string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", p.x, p.y);
+    }
 }
