@@ -1,13 +1,6 @@
 using System.Xml.Serialization;
 
-public class LEGOPrimitiveCollisionSphere
+public class LEGOPrimitiveCollisionSphere : LEGOPrimitiveTransform
 {
     [XmlAttribute] public float radius;
-    [XmlAttribute] public float tx;
-    [XmlAttribute] public float ty;
-    [XmlAttribute] public float tz;
-    [XmlAttribute] public float ax;
-    [XmlAttribute] public float ay;
-    [XmlAttribute] public float az;
-    [XmlAttribute] public float angle;
 }
