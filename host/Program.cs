@@ -47,11 +47,29 @@ public static class Program
             case "call": Call(Find(w[1]), w[2], w.Skip(3).ToArray()); break;
             case "click": Click(Find(w[1])); break;
             case "mouse":
-                EventSystem.current.PointerOverUI = false;
-                Input.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0));
+                Vector3 to = new Vector3(F(w[1]), F(w[2]), 0);
+                if (dragged != null)
+                {
+                    PointerEventData d = new PointerEventData(EventSystem.current) { position = to, delta = to - Input.mousePosition };
+                    foreach (IDragHandler h in dragged.GetComponents<IDragHandler>())
+                    {
+                        h.OnDrag(d);
+                    }
+                }
+                else
+                {
+                    EventSystem.current.PointerOverUI = false;
+                    Over(null);
+                }
+                Input.SetMousePosition(to);
                 break;
-            case "down": Input.SetMouseButton(w.Length > 1 ? int.Parse(w[1]) : 0, true); break;
-            case "up": Input.SetMouseButton(w.Length > 1 ? int.Parse(w[1]) : 0, false); break;
+            case "down": case "up":
+                Press(w.Length > 1 ? w[1] : "0", w[0] == "down");
+                if (w.Length == 1 || w[1] == "0")
+                {
+                    dragged = w[0] == "down" && over != null && over.GetComponent<IDragHandler>() != null ? over : null;
+                }
+                break;
             case "scroll":
                 Input.SetAxis("Mouse ScrollWheel", F(w[1]));
                 EngineLoop.Step();
@@ -64,9 +82,10 @@ public static class Program
                     Input.SetKey(k, true);
                 }
                 EngineLoop.Step();
-                foreach (KeyCode k in keys)
+                foreach (KeyCode k in keys.Reverse())
                 {
-                    Input.SetKey(k, false);
+                    Input.SetKey(k, false); // let go of the last key first, as a hand does (Ctrl+/ acts on the / going up)
+                    EngineLoop.Step();
                 }
                 break;
             case "type":
@@ -102,19 +121,29 @@ public static class Program
         }
     }
 
+    // a mouse button by number, else a key held down until its "up" (e.g. Ctrl held for a Ctrl-click)
+    static void Press(string what, bool down)
+    {
+        if (int.TryParse(what, out int button))
+            Input.SetMouseButton(button, down);
+        else
+            Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), what, true), down);
+    }
+
     static float F(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    // a scene object by name (active ones first, then inactive UI below the scene roots); "A/B/C" is a path below A
+    // a scene object by name (active ones first, then inactive UI below the scene roots); "A/B/C" is a path below A;
+    // "A#n" is the n-th object named A (e.g. the rows a list made from one template)
     public static GameObject Find(string name)
     {
-        string[] path = name.Split(new[] { '/' }, 2);
-        GameObject go = GameObject.Find(path[0]);
+        string[] path = name.Split(new[] { '/' }, 2), nth = path[0].Split('#');
+        GameObject go = nth.Length == 1 ? GameObject.Find(path[0]) : null;
         if (go == null)
         {
-            go = SceneBuilder.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).FirstOrDefault(g => g.name == path[0]);
+            go = SceneBuilder.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).Where(g => g.name == nth[0]).ElementAtOrDefault(nth.Length > 1 ? int.Parse(nth[1]) - 1 : 0);
         }
         if (go != null && path.Length > 1)
         {
@@ -168,10 +197,34 @@ public static class Program
         return Convert.ChangeType(a, type, CultureInfo.InvariantCulture);
     }
 
-    // a click on a UI element: pointer down, up and click to its handlers; a Toggle flips, a Button fires
+    // the UI element under the pointer (the last one clicked; "mouse x y" leaves it) and the one the held left button drags
+    static GameObject over, dragged;
+
+    static void Over(GameObject go)
+    {
+        PointerEventData e = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+        if (over != null && over != go)
+        {
+            foreach (IPointerExitHandler h in over.GetComponents<IPointerExitHandler>())
+            {
+                h.OnPointerExit(e);
+            }
+        }
+        if (go != null && over != go)
+        {
+            foreach (IPointerEnterHandler h in go.GetComponents<IPointerEnterHandler>())
+            {
+                h.OnPointerEnter(e);
+            }
+        }
+        over = go;
+    }
+
+    // a click on a UI element: the pointer enters it, pointer down, up and click to its handlers; a Toggle flips, a Button fires
     static void Click(GameObject go)
     {
         EventSystem.current.PointerOverUI = true;
+        Over(go);
         PointerEventData e = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, position = Input.mousePosition };
         foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>())
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -35,6 +36,18 @@ public static class TestScene
         Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
         dataPath = dataPath ?? Copy();
         EngineLoop.Reset();
+        foreach (Type t in new[] { typeof(Global), typeof(SoundController) })
+        {
+            // a new start of the program: its static settings as a fresh process has them
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly)
+                {
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+                }
+            }
+            t.TypeInitializer.Invoke(null, null);
+        }
         SceneBuilder.Build(dataPath);
         return dataPath;
     }

@@ -45,7 +45,11 @@ public abstract class BlockAction
     {
         foreach (int id in ids)
             creator.Blocks[id].Visible = visible;
-        if (!visible && BlockUI.Instance != null)
+        if (BlockUI.Instance == null)
+            return;
+        if (creator.Blocks.Values.Any(b => !b.Visible))  // 显示按钮只在有隐藏的零件时出现
             BlockUI.Instance.ShowBlockBtnOn();
+        else
+            BlockUI.Instance.ShowBlockBtnOff();
     }
 }

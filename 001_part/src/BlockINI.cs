@@ -58,6 +58,11 @@ public class BlockINI : MonoBehaviour
                 settings.SoundBtn.isOn = false;
                 SoundController.IsSound = true;
             }
+            else
+            {
+                settings.SoundBtn.isOn = true;
+                SoundController.IsSound = false;
+            }
 
             string sOutline = m_Ini.GetString("Main", "Outline", "On");
             if (sOutline == "On" || sOutline == "")
@@ -126,7 +131,7 @@ public class BlockINI : MonoBehaviour
             m_Ini.AddString("Main", "jSave1", "");
             m_Ini.AddString("Main", "jSave2", "");
             m_Ini.AddString("Main", "jSave3", "");
-            m_Ini.AddString("Main", "jAutoSave", "");
+            m_Ini.AddString("Main", "jAutoSave", "/temp/AutoSave.gor"); // BlockUI.AutoSave 的文件，相对 StreamingAssets
             m_Ini.AddString("Main", "jSave1Path", "");
             m_Ini.AddString("Main", "jSave2Path", "");
             m_Ini.AddString("Main", "jSave3Path", "");

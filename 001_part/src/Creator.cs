@@ -302,11 +302,11 @@ public class Creator : MachineBehaviour
             CreateTemplate(template);
     }
 
-    // .json 是纯文本的 Creation（示例文件），其他是 .gor
+    // 不是 zip 的是纯文本的 Creation（示例 .json；在示例上保存之后它也是 .gor）
     private static Creation Read(string path, out List<Group> groups)
     {
         groups = new List<Group>();
-        if (Path.GetExtension(path).ToLower() == ".json")
+        if (!ZipFile.IsZipFile(path))
             return JsonConvert.DeserializeObject<Creation>(File.ReadAllText(path), JsonSettings);
 
         using (ZipFile zip = ZipFile.Read(path))

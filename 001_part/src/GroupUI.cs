@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,6 +10,7 @@ public class GroupUI : MonoBehaviour
 {
     public Transform Content;
     public GameObject GroupTemp;    //分组按钮模板（Button + 子物体 Text）
+    public GameObject Preview;      //选中分组的预览放在这里
     Group current;
     int count;
 
@@ -33,13 +35,14 @@ public class GroupUI : MonoBehaviour
             {
                 current = g;
                 Creator.Instance.GroupManager.Select(g);
+                Creator.Instance.GroupManager.CreateGroupToView(Preview, g);
             });
             AddGroups(g, level + 1);
         }
     }
 
     /// <summary>
-    /// 由选中的零件创建分组
+    /// 由选中的零件创建分组；选中的零件都在当前分组里时，新分组是它的子分组
     /// </summary>
     public void CreateGroup()
     {
@@ -47,7 +50,8 @@ public class GroupUI : MonoBehaviour
         {
             return;
         }
-        current = Creator.Instance.GroupManager.CreateGroup(null);
+        Group parent = Creator.Instance.GroupManager.Groups.Contains(current) && Creator.Instance.SelectedBlocks.Keys.All(current.BlockList.Contains) ? current : null;
+        current = Creator.Instance.GroupManager.CreateGroup(parent);
         Creator.Instance.Document.HaveUnsaveChange = true;
         RefreshGroupUI();
     }

@@ -63,6 +63,13 @@ public class GuideUI : MonoBehaviour
     //重新制作步骤
     public void InitSteps()
     {
+        foreach (var item in StepUIs.Values)
+        {
+            Destroy(item.gameObject);
+        }
+        Steps.Clear();
+        Parts.Clear();
+        StepUIs.Clear();
         AddStep();
         foreach (var item in Creator.Instance.Blocks.Values)
         {

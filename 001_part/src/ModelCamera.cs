@@ -36,7 +36,7 @@ public class ModelCamera : MonoBehaviour
         uiDelta = delta;
     }
 
-    void LateUpdate()
+    void Update() // before Grid.Update, which sets the grid level from the distance on a wheel turn
     {
         float distance = Distance;
         Vector3 e = transform.eulerAngles;

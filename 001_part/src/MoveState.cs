@@ -747,6 +747,7 @@ public class MoveState : State
     private void EvalGroundPose()
     {
         PlaceOnGround();
+        mOnGround = false;
 
 
         Pose pose = GetPose(Container.transform.position);

@@ -1,0 +1,149 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GroupAndStepTests
+{
+    // three bricks apart on the ground: instance ids 1 (3001), 2 (3004), 3 (3022)
+    static string ThreeBricks()
+    {
+        string data = TestScene.Build();
+        TestScene.Do("click 3001", TestScene.MouseAt(new Vector3(-4, 0, 0)), "down", "up", "click 3004", TestScene.MouseAt(new Vector3(4, 0, 0)), "down", "up",
+            "click 3022", TestScene.MouseAt(new Vector3(0, 0, 6)), "down", "up");
+        return data;
+    }
+
+    // clicks on the bricks' tops: the first one alone unless add, the others with Ctrl
+    static void Pick(bool add, params int[] ids)
+    {
+        foreach (int id in ids)
+        {
+            Bounds bb = Creator.Instance.Blocks[id].AABB;
+            TestScene.Do(add || id != ids[0] ? "down LeftControl" : "up LeftControl", TestScene.MouseAt(new Vector3(bb.center.x, bb.max.y, bb.center.z)), "down", "up");
+        }
+        TestScene.Do("up LeftControl");
+    }
+
+    // groups made from the selection: 1 (bricks 1, 2) holding 2 (brick 2) holding 3 (brick 2); 4 (brick 3) holding 5 (brick 3)
+    static string FiveGroups()
+    {
+        string data = ThreeBricks();
+        TestScene.Do("key LeftControl+A", "click CreateGroupBtn");
+        Pick(false, 2);
+        TestScene.Do("click CreateGroupBtn", "click CreateGroupBtn");
+        Pick(false, 3);
+        TestScene.Do("click CreateGroupBtn", "click CreateGroupBtn");
+        return data;
+    }
+
+    const string Tree = "分组1 (2)|  分组2 (1)|    分组3 (1)|分组4 (1)|  分组5 (1)";
+
+    static string Rows()
+    {
+        return string.Join("|", Program.Find("Groups").GetComponentsInChildren<Text>().Select(t => t.text));
+    }
+
+    static string[] Preview()
+    {
+        return GameObject.Find("PreviewTarget").GetComponentsInChildren<BlockInstance>().Select(b => b.Ref.ID).ToArray();
+    }
+
+    [Fact]
+    public void J24_Groups()
+    {
+        FiveGroups();
+        Assert.Equal(Tree, Rows());
+
+        // a group's row selects its bricks and previews them
+        TestScene.Do("click GroupTemp(Clone)#2");
+        Assert.Equal(new[] { 2 }, Creator.Instance.SelectedBlocks.Keys);
+        Assert.Equal(new[] { "3004" }, Preview());
+
+        // removing group 1 lifts group 2 to the top
+        TestScene.Do("click GroupTemp(Clone)#1", "click RemoveGroupBtn");
+        Assert.Equal("分组1 (1)|  分组2 (1)|分组3 (1)|  分组4 (1)", Rows());
+        Assert.Empty(Debug.Errors);
+    }
+
+    // each group: id, parent id, bricks
+    static string Groups()
+    {
+        return string.Join(";", Creator.Instance.GroupManager.Groups.Select(g => g.GroupId + "<" + g.ParentId + ":" + string.Join(",", g.BlockList)));
+    }
+
+    [Fact]
+    public void GroupsKeptInTheSavedFile()
+    {
+        string file = Path.Combine(FiveGroups(), "groups.gor");
+        string before = Groups();
+        TestScene.Answer(file);
+        TestScene.Do("call BlockUI SaveAsFile", "call BlockUI NewFile");
+        Assert.Equal("", Rows());
+        using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(file))
+        {
+            MemoryStream xml = new MemoryStream();
+            zip["groups.xml"].ExtractWithPassword(xml, Global.PW);
+            Assert.Equal((byte)'>', xml.ToArray().Last()); // the XML alone, nothing after it
+        }
+        TestScene.Answer(file);
+        TestScene.Do("call BlockUI LoadFile");
+        Assert.Equal(before, Groups());
+        Assert.Equal(Tree, Rows());
+    }
+
+    static int[] Shown()
+    {
+        return Creator.Instance.Blocks.Values.Where(b => b.Visible).Select(b => b.InstanceID).ToArray();
+    }
+
+    static string Steps()
+    {
+        return string.Join("|", GuideUI.Instance.Steps.Select(s => string.Join(",", s.Parts.Keys.OrderBy(i => i))));
+    }
+
+    [Fact]
+    public void J25_BuildingSteps()
+    {
+        ThreeBricks();
+        TestScene.Do("call BlockUI ShowUIwindow GuideUI", "click InitStepsBtn", "click AddStepBtn");
+        Pick(false, 2);
+        TestScene.Do("call StepUITemp(Clone)#2 AddParts", "wait 2");
+        Assert.Equal("1,3|2", Steps());
+
+        // the step shows its parts only; the other step's tab shows its own
+        Assert.Equal(new[] { 2 }, Shown());
+        TestScene.Do("click StepUITemp(Clone)#1");
+        Assert.Equal(new[] { 1, 3 }, Shown());
+        TestScene.Do("click StepUITemp(Clone)#2");
+        Assert.Equal(new[] { 2 }, Shown());
+
+        // thumbnails: each step's image is its render texture; the last one made (step 2) holds step 2's parts
+        Assert.All(GuideUI.Instance.StepUIs.Values, s => Assert.Same(s.Rendertexture, s.Img.texture));
+        Assert.Equal(new[] { "3004" }, Preview());
+
+        // steps made again from the model
+        TestScene.Do("click InitStepsBtn");
+        Assert.Equal("1,2,3", Steps());
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void MovingSelectedPartsToAStepMovesExactlyThose()
+    {
+        ThreeBricks();
+        TestScene.Do("call BlockUI ShowUIwindow GuideUI", "click InitStepsBtn", "click AddStepBtn", "click AddStepBtn");
+        Pick(false, 1, 2);
+        TestScene.Do("call StepUITemp(Clone)#2 AddParts");
+        Assert.Equal("3|1,2|", Steps());
+
+        // one part from step 2, one from step 1 (shown by its tab)
+        Pick(false, 2);
+        TestScene.Do("click StepUITemp(Clone)#1");
+        Pick(true, 3);
+        TestScene.Do("call StepUITemp(Clone)#3 AddParts");
+        Assert.Equal("|1|2,3", Steps());
+        Assert.All(GuideUI.Instance.Parts.Values, p => Assert.Contains(p.ID, GuideUI.Instance.Steps.Single(s => s.StepID == p.StepID).Parts.Keys));
+    }
+}

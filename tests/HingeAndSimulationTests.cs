@@ -1,0 +1,146 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HingeAndSimulationTests
+{
+    static BlockInstance Place(string id, Vector3 at)
+    {
+        TestScene.Do("click " + id, TestScene.MouseAt(at), "down", "up");
+        return Creator.Instance.Blocks.Values.OrderBy(b => b.InstanceID).Last();
+    }
+
+    static BlockInstance Put(string id, float x, float y, float z)
+    {
+        return Creator.Instance.CreateBlockByNode(new BlockNode { BlockId = id, Position = new Vector3(x, y, z), Rotation = Quaternion.identity, MaterialId = "21" }, Creator.Instance.Blocks.Count + 1);
+    }
+
+    static Vector3 Top(BlockInstance b) => new Vector3(b.AABB.center.x, b.AABB.max.y, b.AABB.center.z);
+
+    // drags the hinge handle on by the angle about the axis through center
+    static void Turn(Vector3 center, Vector3 axis, float angle)
+    {
+        Vector3 handle = GameObject.Find("HingeController").transform.position;
+        TestScene.Do(TestScene.MouseAt(handle), "down", TestScene.MouseAt(center + Quaternion.AngleAxis(angle, axis) * (handle - center)), "frames 1", "up");
+    }
+
+    [Fact]
+    public void J10_HingeRotation()
+    {
+        TestScene.Build();
+        BlockInstance round = Place("4073", Top(Place("3001", Vector3.zero)));
+        BlockInstance top = Place("3004", Top(round));
+        Vector3 stud = round.transform.TransformPoint(new Vector3(0.4f, 0.32f, 0.4f)), corner = top.transform.position;
+        TestScene.Do("click HingeTool", TestScene.MouseAt(Top(top)), "down", "up");
+        Assert.True(Creator.Instance.IsCurrentState<RotateState>());
+
+        Turn(stud, Vector3.up, 90);
+        Assert.Equal(90, top.transform.eulerAngles.y, 1);
+        Assert.Equal(0, Vector3.Distance(stud + Quaternion.Euler(0, 90, 0) * (corner - stud), top.transform.position), 3);
+        TestScene.Do("key LeftControl+Z");
+        Assert.Equal(corner, top.transform.position);
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void HingeAngle_ClashRefused_FreeAccepted()
+    {
+        TestScene.Build();
+        Put("3937", 0, 0, 0);
+        BlockInstance plate = Put("3938", 0, 0.64f, 0);
+        TestScene.Do("click HingeTool", TestScene.MouseAt(Top(plate)), "down", "up");
+        Vector3 hinge = new Vector3(0.8f, 0.64f, 0.4f);
+
+        Turn(hinge, Vector3.right, 60);
+        Assert.Equal(60, Quaternion.Angle(plate.transform.rotation, Quaternion.identity), 1);
+        Turn(hinge, Vector3.right, 60); // 120: the plate would cut into the base
+        Assert.Equal(60, Quaternion.Angle(plate.transform.rotation, Quaternion.identity), 1);
+    }
+
+    static bool Rotatable(BlockInstance from, BlockInstance to)
+    {
+        BlockGraph graph = new BlockGraph();
+        graph.BuildFromBlock(from);
+        return graph.Nodes[from].Edges.Single(e => e.RemoteBlock == to).Rotatable;
+    }
+
+    [Fact]
+    public void RotatableEdges()
+    {
+        TestScene.Build();
+        BlockInstance brick = Put("3001", 0, 0, 0), round = Put("4073", 0, 0.96f, 0), twoStuds = Put("3004", 1.6f, 0.96f, 0);
+        Assert.True(Rotatable(round, brick));
+        Assert.False(Rotatable(twoStuds, brick));
+
+        BlockInstance beam = Put("60483", 4, 0, 0), inRound = Put("3705", 4, -1.2f, 0), inCross = Put("3705", 4.8f, -1.2f, 0);
+        Assert.True(Rotatable(inRound, beam));
+        Assert.False(Rotatable(inCross, beam));
+
+        BlockInstance hingeBase = Put("3937", 8, 0, 0), hingeTop = Put("3938", 8, 0.64f, 0);
+        Assert.True(Rotatable(hingeTop, hingeBase));
+    }
+
+    [Fact]
+    public void SimulationJoints()
+    {
+        TestScene.Build();
+        Put("3001", 0, 0, 0); Put("3004", 1.6f, 0.96f, 0); Put("4073", 0, 0.96f, 0);
+        Put("60483", 4, 0, 0); Put("3705", 4, -1.2f, 0);
+        Put("3937", 8, 0, 0); Put("3938", 8, 0.64f, 0);
+        TestScene.Do("key LeftControl+Slash");
+
+        Joint[] joints = Object.FindObjectsOfType<Joint>();
+        Joint Between(string a, string b) => joints.Single(j => new[] { j.gameObject.name, j.connectedBody.gameObject.name }.OrderBy(n => n).SequenceEqual(new[] { a, b }.OrderBy(n => n)));
+        Assert.Equal(4, joints.Length);
+        Assert.Equal(200, Assert.IsType<FixedJoint>(Between("3001", "3004")).breakForce);
+        Assert.Equal(100, Assert.IsType<FixedJoint>(Between("3001", "4073")).breakForce);
+        Assert.IsType<HingeJoint>(Between("60483", "3705"));
+        Assert.IsType<HingeJoint>(Between("3937", "3938"));
+    }
+
+    [Fact]
+    public void J23_Simulation()
+    {
+        TestScene.Build();
+        BlockInstance brick = Place("3001", Vector3.zero);
+        BlockInstance top = Place("3004", Top(brick));
+        Vector3 grab = Top(top);
+        TestScene.Do("key LeftControl+Slash");
+        Assert.True(Creator.Instance.IsCurrentState<SimulateState>());
+        Assert.False(brick.gameObject.activeSelf);
+        Rigidbody clone = Object.FindObjectsOfType<Rigidbody>().Single(r => r.name == "3004");
+        Assert.Equal(0.8f, clone.mass);
+        Assert.Equal(top.transform.position, clone.transform.position);
+
+        TestScene.Do(TestScene.MouseAt(grab), "down", TestScene.MouseAt(grab + Vector3.up), "frames 1");
+        GameObject handle = Creator.Instance.Handler;
+        Assert.True(handle.activeSelf);
+        Assert.Same(clone.transform, handle.transform.parent);
+        TestScene.Do("up", "key Escape");
+        Assert.True(Creator.Instance.IsCurrentState<SelectState>());
+        Assert.True(brick.gameObject.activeSelf && top.gameObject.activeSelf);
+        Assert.Empty(Object.FindObjectsOfType<Rigidbody>());
+        Assert.Empty(Debug.Errors);
+    }
+
+    [Fact]
+    public void J36_Outlines()
+    {
+        TestScene.Build();
+        BlockInstance brick = Place("3004", Vector3.zero);
+        Vector3[] lines = brick.EdgeRender.GetComponent<MeshFilter>().mesh.vertices;
+        Assert.Equal(24, lines.Length); // the 12 edges of the box, no face diagonals
+        for (int i = 0; i < lines.Length; i += 2)
+        {
+            Vector3 d = lines[i + 1] - lines[i];
+            Assert.Equal(1, new[] { d.x, d.y, d.z }.Count(c => c != 0));
+        }
+
+        TestScene.Do("call BlockUI ShowSettingUI", "click OutlineBtn");
+        bool on = Program.Find("OutlineBtn").GetComponent<UnityEngine.UI.Toggle>().isOn;
+        Assert.Equal(on, brick.EdgeRender.enabled);
+        Assert.Equal(on, Place("3022", new Vector3(4, 0, 4)).EdgeRender.enabled);
+        TestScene.Do("click OutlineBtn");
+        Assert.All(Creator.Instance.Blocks.Values, b => Assert.Equal(!on, b.EdgeRender.enabled));
+    }
+}
