@@ -15,7 +15,7 @@ public class StartTests
         BlockBtn[] buttons = GameObject.Find("BlockContent").transform.parent.GetComponentsInChildren<BlockBtn>(true);
         Assert.Contains(buttons, b => b.Row.ID == "3001" && b.gameObject.activeInHierarchy);
         Assert.All(buttons.Where(b => b.gameObject.activeInHierarchy), b => Assert.Equal("砖块", b.Row.Type));
-        Assert.DoesNotContain(buttons, b => b.Row.ID == "4593");
+        Assert.DoesNotContain(buttons, b => b.Row.ID == "3005");
         Assert.Contains(buttons, b => b.Row.ID == "3937" && b.Row.Type == "组合");
 
         // colour buttons sorted by type

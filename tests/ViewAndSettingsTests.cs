@@ -83,7 +83,7 @@ public class ViewAndSettingsTests
     {
         TestScene.Build();
         TestScene.Do("click Technic");
-        Assert.Equal("3705,4592,60483", Shown());
+        Assert.Equal("3705,4592,4593,60483", Shown());
         TestScene.Do("type SearchInput 3001");
         Assert.Equal("3001", Shown());
         TestScene.Do("click SearchInput/Text");
