@@ -71,9 +71,7 @@ public static class Program
                 }
                 break;
             case "scroll":
-                Input.SetAxis("Mouse ScrollWheel", F(w[1]));
-                EngineLoop.Step();
-                Input.SetAxis("Mouse ScrollWheel", 0);
+                Input.SetAxis("Mouse ScrollWheel", F(w[1])); // lasts one frame
                 break;
             case "key":
                 KeyCode[] keys = w[1].Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray();

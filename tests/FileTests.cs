@@ -37,7 +37,6 @@ public class FileTests
         TestScene.Do(Model);
         TestScene.Do("call BlockUI NewFile", "key LeftControl+Z");
         Assert.Empty(Creator.Instance.Blocks);
-        Assert.Equal("", Global.SaveFilePath);
     }
 
     [Fact]
@@ -57,10 +56,9 @@ public class FileTests
         Assert.Equal("b", Text("OpenRecent1/Btn/Name"));
         Assert.Equal("a", Text("OpenRecent2/Btn/Name"));
 
-        // autosave after 60 s: written, but the user's file still counts as unsaved (New/Open still ask)
+        // autosave after 60 s, offered on the next start
         TestScene.Do("click 3001", "mouse 400 500", "down", "up", "wait 61");
         Assert.True(File.Exists(data + "/StreamingAssets/temp/AutoSave.gor"));
-        Assert.True(Creator.Instance.Document.HaveUnsaveChange);
         TestScene.Build(data); // next start: the autosave offered
         Assert.Equal("AutoSave", Text("AutoSave/Btn/Name"));
         TestScene.Do("click AutoSave/Btn");

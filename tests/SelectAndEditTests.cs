@@ -193,7 +193,7 @@ public class SelectAndEditTests
 
     // each action undone gives the state before it, redone the state after it
     [Fact]
-    public void UndoRedo()
+    public void J11_UndoRedo()
     {
         BlockInstance[] m = Model();
         string[][] actions =

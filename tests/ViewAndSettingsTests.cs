@@ -52,7 +52,7 @@ public class ViewAndSettingsTests
         Assert.False(viewUI.activeSelf);
     }
 
-    // J19, J29 (issue 8): each setting written to its INI key and read back on the next start; Sound=On starts with sound
+    // J19: each setting written to its INI key and read back on the next start; Sound=On starts with sound
     [Fact]
     public void J19_Settings_KeptInIni()
     {
@@ -193,7 +193,6 @@ public class ViewAndSettingsTests
         TestScene.Do("click PaintTool", "click SelectionTool");
         TestScene.Do(Brick);
         Assert.Empty(AudioSource.Played);
-        TestScene.Do("click SoundBtn");
     }
 
     [Fact]

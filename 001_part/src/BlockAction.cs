@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 /// <summary>
-/// 可撤销的操作。构造时（改动之前）记下需要的数据，按 InstanceID 撤销和重做。
+/// 可撤销的操作：记下需要的数据，按 InstanceID 撤销和重做。
 /// </summary>
 public abstract class BlockAction
 {
@@ -45,8 +45,6 @@ public abstract class BlockAction
     {
         foreach (int id in ids)
             creator.Blocks[id].Visible = visible;
-        if (BlockUI.Instance == null)
-            return;
         if (creator.Blocks.Values.Any(b => !b.Visible))  // 显示按钮只在有隐藏的零件时出现
             BlockUI.Instance.ShowBlockBtnOn();
         else

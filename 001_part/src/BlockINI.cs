@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
+using UIManagementConstants;
 
 public class BlockINI : MonoBehaviour
 {
@@ -131,7 +132,7 @@ public class BlockINI : MonoBehaviour
             m_Ini.AddString("Main", "jSave1", "");
             m_Ini.AddString("Main", "jSave2", "");
             m_Ini.AddString("Main", "jSave3", "");
-            m_Ini.AddString("Main", "jAutoSave", "/temp/AutoSave.gor"); // BlockUI.AutoSave 的文件，相对 StreamingAssets
+            m_Ini.AddString("Main", "jAutoSave", StringConstants.temp + StringConstants.AutoSave);
             m_Ini.AddString("Main", "jSave1Path", "");
             m_Ini.AddString("Main", "jSave2Path", "");
             m_Ini.AddString("Main", "jSave3Path", "");

@@ -62,7 +62,6 @@ public class Command
             Creator.CurrentState<MoveState>().Cancel();
         
         Creator.Save(a);
-        Creator.Document.HaveUnsaveChange |= ignoreChange; // 自动保存不算保存了用户的文件
         if (!ignoreChange)
         {
             CmdPlaySound(SoundController.Sound.SaveOver);

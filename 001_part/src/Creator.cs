@@ -59,8 +59,7 @@ public class Creator : MachineBehaviour
         Handler = new GameObject("Handler");
         Handler.AddComponent<LineRenderer>();
         Handler.SetActive(false);
-        if (SideLight == null)
-            SideLight = new GameObject("SideLight").AddComponent<Light>();
+        SideLight = new GameObject("SideLight").AddComponent<Light>();
         SelectionBox = new SelectionBox(transform);
     }
 
@@ -164,8 +163,6 @@ public class Creator : MachineBehaviour
     // 状态栏：选中一个零件时显示名称和标签按钮
     private void UpdateStatus()
     {
-        if (BlockUI.Instance == null)
-            return;
         if (SelectedBlocks.Count == 1)
         {
             string id = SelectedBlocks.Values.First().Ref.ID;
@@ -260,8 +257,7 @@ public class Creator : MachineBehaviour
         ActionQueue = new ActionQueue();
         Document = new Creation();
         GroupManager.Groups.Clear();
-        if (BlockUI.Instance != null)
-            GroupManager.OnClear();
+        GroupManager.OnClear();
     }
 
     public void Save(string path)
@@ -271,8 +267,7 @@ public class Creator : MachineBehaviour
         {
             zip.Password = Global.PW;
             zip.AddEntry(CreationEntry, Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Document, Formatting.Indented, JsonSettings)));
-            if (BlockUI.Instance != null)
-                zip.AddEntry(PreviewEntry, BlockUI.Instance.GetThumbnail());
+            zip.AddEntry(PreviewEntry, BlockUI.Instance.GetThumbnail());
             zip.AddEntry(GroupsEntry, GroupManager.Save());
             zip.Save(path);
         }
@@ -289,8 +284,7 @@ public class Creator : MachineBehaviour
         Document = document;
         Document.HaveUnsaveChange = false;
         GroupManager.Groups = groups;
-        if (BlockUI.Instance != null)
-            GroupManager.OnLoad();
+        GroupManager.OnLoad();
     }
 
     // 导入：文件里的零件以新编号粘贴进来

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-// 零件数据文件 Blocks/<id>.xml 的根（LDD 风格的 primitive XML）
+// 零件数据文件 Blocks/<id>.xml 的根（primitive XML）
 [XmlRoot("LEGOPrimitive")]
 public class LEGOPrimitive
 {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Touch (engine not available here); the host fills it in.
+// Stand-in for Unity's UnityEngine.Touch (engine not available here).
 namespace UnityEngine
 {
     public struct Touch
