@@ -22,20 +22,19 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1 = 324, Mouse2 = 325, Mouse3 = 326, Mouse4 = 327, Mouse5 = 328, Mouse6 = 329
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-    public enum PrimitiveType { Sphere = 0, Capsule = 1, Cylinder = 2, Cube = 3, Plane = 4, Quad = 5 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum ForceMode { Force = 0 }
+    public enum PrimitiveType { Sphere = 0, Cube = 3 }
     public enum Space { World = 0, Self = 1 }
-    public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2, ContinuousSpeculative = 3 }
-    public enum RigidbodyInterpolation { None = 0, Interpolate = 1, Extrapolate = 2 }
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum MeshTopology { Lines = 3 }
+    public enum CollisionDetectionMode { Discrete = 0 }
+    public enum RigidbodyInterpolation { None = 0 }
+    public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
+    public enum DeviceType { Desktop = 3 }
 }
 
 namespace UnityEngine.Rendering
 {
-    public enum GraphicsDeviceType { Direct3D11 = 2, Null = 4, OpenGLES3 = 11, Metal = 16, OpenGLCore = 17, Direct3D12 = 18, Vulkan = 21 }
+    public enum GraphicsDeviceType { Null = 4 }
 }

@@ -8,11 +8,6 @@ int MessageBox(void *hWnd, const char *text, const char *caption, unsigned int t
     return 1; /* IDOK */
 }
 
-int MessageBoxA(void *hWnd, const char *text, const char *caption, unsigned int type)
-{
-    return MessageBox(hWnd, text, caption, type);
-}
-
 int GetSystemMetrics(int index)
 {
     return 0;

@@ -8,11 +8,10 @@ namespace I2.Loc
     {
         public void SetTerm(string primary)
         {
-            TermData data = LocalizationManager.GetTermData(primary);
             Text target = GetComponent<Text>();
             if (target != null)
             {
-                target.text = data != null ? data.Translation : primary;
+                target.text = primary;
             }
         }
     }

@@ -3,6 +3,5 @@ namespace I2.Loc
 {
     public class TermData
     {
-        public string Translation;
     }
 }

@@ -34,11 +34,6 @@ namespace ByTheTale.StateMachine
             currentState?.PhysicsExecute();
         }
 
-        public virtual void LateUpdate()
-        {
-            currentState?.PostExecute();
-        }
-
         public void AddState<T>() where T : State, new()
         {
             if (!ContainsState<T>())

@@ -14,7 +14,6 @@ namespace ByTheTale.StateMachine
         public virtual void Enter() { }
         public virtual void Execute() { }
         public virtual void PhysicsExecute() { }
-        public virtual void PostExecute() { }
         public virtual void Exit() { }
 
         // Obfuscator-named virtuals that the project's states override.

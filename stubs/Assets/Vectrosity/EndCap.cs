@@ -3,10 +3,6 @@ namespace Vectrosity
 {
     public enum EndCap
     {
-        Front,
-        Back,
-        Both,
-        Mirror,
-        None
+        Front
     }
 }

@@ -3,8 +3,6 @@ namespace Vectrosity
 {
     public enum Joins
     {
-        Fill,
-        Weld,
-        None
+        Weld
     }
 }

@@ -4,7 +4,6 @@ namespace Vectrosity
     public enum LineType
     {
         Continuous,
-        Discrete,
-        Points
+        Discrete
     }
 }

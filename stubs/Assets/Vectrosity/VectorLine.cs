@@ -7,34 +7,25 @@ namespace Vectrosity
 {
     public class VectorLine
     {
-        static readonly Dictionary<string, Texture2D[]> endCaps = new Dictionary<string, Texture2D[]>();
-
-        public string name;
         public List<Vector2> points2;
         public List<Vector3> points3;
         public Color color = Color.white;
         public Transform drawTransform;
         public bool useViewportCoords;
         public string endCap;
-        public float lineWidth;
 
         public VectorLine(string name, List<Vector3> points, float width, LineType lineType)
         {
-            this.name = name;
             points3 = points;
-            lineWidth = width;
         }
 
         public VectorLine(string name, List<Vector2> points, float width, LineType lineType, Joins joins)
         {
-            this.name = name;
             points2 = points;
-            lineWidth = width;
         }
 
         public static void SetEndCap(string name, EndCap capType, params Texture2D[] textures)
         {
-            endCaps[name] = textures;
         }
 
         // Samples a Catmull-Rom spline through splinePoints into the line's points (its count, or its capacity when empty).

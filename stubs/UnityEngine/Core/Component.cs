@@ -1,6 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component (engine not available here).
-using System;
-
 namespace UnityEngine
 {
     public partial class Component : Object
@@ -10,16 +8,7 @@ namespace UnityEngine
         public GameObject gameObject => attachedTo;
         public Transform transform => attachedTo.transform;
 
-        public string tag
-        {
-            get => attachedTo.tag;
-            set => attachedTo.tag = value;
-        }
-
-        public bool CompareTag(string tag) => attachedTo.CompareTag(tag);
         public T GetComponent<T>() => attachedTo.GetComponent<T>();
-        public Component GetComponent(Type type) => attachedTo.GetComponent(type);
-        public T[] GetComponents<T>() => attachedTo.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => attachedTo.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => attachedTo.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => attachedTo.GetComponentInParent<T>();
@@ -28,11 +17,6 @@ namespace UnityEngine
         {
             if (destroyed)
                 return;
-            if (this is Transform)
-            {
-                Debug.LogError("Can't destroy Transform component of '" + name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-                return;
-            }
             if (messages && this is MonoBehaviour mb)
             {
                 mb.Deactivate();

@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator routine;
         internal readonly string methodName;
         internal readonly int startFrame = Time.frameCount;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -19,7 +18,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             this.owner = owner;
-            this.routine = routine;
             this.methodName = methodName;
             stack.Push(routine);
         }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.CursorMode (engine not available here).
 namespace UnityEngine
 {
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum CursorMode { Auto = 0 }
 }

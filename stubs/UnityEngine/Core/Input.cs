@@ -9,7 +9,7 @@ namespace UnityEngine
         static readonly bool[] buttons = new bool[10], buttonsDown = new bool[10], buttonsUp = new bool[10];
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Vector3 lastMousePosition;
-        static Touch[] currentTouches = new Touch[0];
+        static readonly Touch[] currentTouches = new Touch[0];
 
         public static Vector3 mousePosition { get; private set; }
         public static int touchCount => currentTouches.Length;
@@ -59,11 +59,6 @@ namespace UnityEngine
             axes[axisName] = value;
         }
 
-        public static void SetTouches(Touch[] touches) // host/test only
-        {
-            currentTouches = touches ?? new Touch[0];
-        }
-
         internal static void EndFrame()
         {
             keysDown.Clear();
@@ -84,7 +79,6 @@ namespace UnityEngine
             for (int i = 0; i < buttons.Length; i++)
                 buttons[i] = false;
             mousePosition = lastMousePosition = Vector3.zero;
-            currentTouches = new Touch[0];
         }
     }
 }

@@ -81,19 +81,6 @@ namespace UnityEngine
                     co.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in EngineLoop.coroutines)
-                if (co.owner == this && co.routine == routine)
-                    co.done = true;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in EngineLoop.coroutines)
@@ -101,18 +88,9 @@ namespace UnityEngine
                     co.done = true;
         }
 
-        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, -1f);
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, methodName = methodName, next = Time.time + time, period = repeatRate });
-        }
-
-        public void CancelInvoke()
-        {
-            foreach (EngineLoop.Invocation i in EngineLoop.invokes)
-                if (i.owner == this)
-                    i.cancelled = true;
         }
     }
 }

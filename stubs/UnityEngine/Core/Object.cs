@@ -26,8 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public int GetInstanceID() => instanceId;
-
         static bool IsNull(Object o) => (object)o == null || o.destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -50,14 +48,6 @@ namespace UnityEngine
         {
             if (obj)
                 EngineLoop.pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (!obj)
-                return;
-            obj.DestroyNow(true);
-            EngineLoop.Prune();
         }
 
         internal virtual void DestroyNow(bool messages)
@@ -90,8 +80,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
 
         public static Object Instantiate(Object original) => Clone(original, null, false, default, default);
-
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, default, default);
 
         static Object Clone(Object original, Transform parent, bool setPose, Vector3 position, Quaternion rotation)
         {

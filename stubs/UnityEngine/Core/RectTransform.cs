@@ -76,28 +76,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - new Vector2(sizeDelta.x * piv.x, sizeDelta.y * piv.y);
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                sizeDelta -= offset;
-                anchoredPosition += new Vector2(offset.x * (1f - piv.x), offset.y * (1f - piv.y));
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + new Vector2(sizeDelta.x * (1f - piv.x), sizeDelta.y * (1f - piv.y));
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                sizeDelta += offset;
-                anchoredPosition += new Vector2(offset.x * piv.x, offset.y * piv.y);
-            }
-        }
-
         public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
         {
             bool vertical = edge == Edge.Top || edge == Edge.Bottom, end = edge == Edge.Top || edge == Edge.Right;

@@ -3,8 +3,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static string ActiveSceneName = "Main"; // host/test only
-
-        public static Scene GetActiveScene() => new Scene(ActiveSceneName);
+        public static Scene GetActiveScene() => new Scene("Main");
     }
 }

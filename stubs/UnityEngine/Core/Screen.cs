@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Screen
     {
-        public static int width { get; set; } = 1280; // setter host/test only
-        public static int height { get; set; } = 720; // setter host/test only
+        public static int width { get; } = 1280;
+        public static int height { get; } = 720;
     }
 }

@@ -60,11 +60,7 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
-        }
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 lossyScale => parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl);
 
@@ -79,11 +75,7 @@ namespace UnityEngine
 
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
 
-        public Vector3 right
-        {
-            get => rotation * Vector3.right;
-            set => rotation = Quaternion.FromToRotation(Vector3.right, value);
-        }
+        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 up
         {
@@ -91,27 +83,12 @@ namespace UnityEngine
             set => rotation = Quaternion.FromToRotation(Vector3.up, value);
         }
 
-        public Vector3 forward
-        {
-            get => rotation * Vector3.forward;
-            set => rotation = Quaternion.LookRotation(value);
-        }
+        public Vector3 forward => rotation * Vector3.forward;
 
         public Transform parent
         {
             get => parentTransform;
             set => SetParent(value, true);
-        }
-
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.parentTransform != null)
-                    t = t.parentTransform;
-                return t;
-            }
         }
 
         public int childCount => children.Count;
@@ -172,8 +149,6 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() => SetSiblingIndex(0);
 
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
         public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
         {
             this.position = position;
@@ -185,12 +160,6 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 point) => worldToLocalMatrix.MultiplyPoint3x4(point);
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-
-        public Vector3 InverseTransformDirection(Vector3 direction) => Quaternion.Inverse(rotation) * direction;
-
-        public Vector3 TransformVector(Vector3 vector) => localToWorldMatrix.MultiplyVector(vector);
-
-        public Vector3 InverseTransformVector(Vector3 vector) => worldToLocalMatrix.MultiplyVector(vector);
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -209,13 +178,6 @@ namespace UnityEngine
             rotation = Quaternion.AngleAxis(angle, worldAxis) * rotation;
         }
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
@@ -229,7 +191,5 @@ namespace UnityEngine
             if (f != Vector3.zero)
                 rotation = Quaternion.LookRotation(f, worldUp);
         }
-
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
     }
 }

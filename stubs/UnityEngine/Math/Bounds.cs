@@ -12,10 +12,10 @@ namespace UnityEngine
         }
 
         public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 extents { get => m_Extents; set => m_Extents = value; }
-        public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
-        public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
-        public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
+        public Vector3 extents => m_Extents;
+        public Vector3 size => m_Extents * 2f;
+        public Vector3 min => m_Center - m_Extents;
+        public Vector3 max => m_Center + m_Extents;
 
         public void SetMinMax(Vector3 min, Vector3 max)
         {
@@ -29,21 +29,6 @@ namespace UnityEngine
         {
             Encapsulate(bounds.center - bounds.extents);
             Encapsulate(bounds.center + bounds.extents);
-        }
-
-        public void Expand(float amount) => m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-        public void Expand(Vector3 amount) => m_Extents += amount * 0.5f;
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 lo = min, hi = max;
-            return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-        }
-
-        public bool Intersects(Bounds b)
-        {
-            Vector3 lo = min, hi = max, blo = b.min, bhi = b.max;
-            return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
         }
 
         public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
 
-        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
-
         public float this[int row, int column]
         {
             get => this[row + column * 4];
@@ -76,15 +74,6 @@ namespace UnityEngine
             return m;
         }
 
-        public static Matrix4x4 Translate(Vector3 v)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = v.x; m.m13 = v.y; m.m23 = v.z;
-            return m;
-        }
-
-        public static Matrix4x4 Scale(Vector3 v) => new Matrix4x4 { m00 = v.x, m11 = v.y, m22 = v.z, m33 = 1f };
-
         public static Matrix4x4 Rotate(Quaternion q)
         {
             float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
@@ -97,22 +86,6 @@ namespace UnityEngine
                 m02 = xz + wy, m12 = yz - wx, m22 = 1f - (xx + yy),
                 m33 = 1f
             };
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 t = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                {
-                    for (int c = 0; c < 4; c++)
-                    {
-                        t[c, r] = this[r, c];
-                    }
-                }
-                return t;
-            }
         }
 
         // General inverse (Gauss-Jordan with partial pivoting); a singular matrix gives the zero matrix, as in Unity.

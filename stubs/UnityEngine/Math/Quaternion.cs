@@ -48,10 +48,6 @@ namespace UnityEngine
                 }
                 return new Vector3(MakePositive(ex * Mathf.Rad2Deg), MakePositive(ey * Mathf.Rad2Deg), MakePositive(ez * Mathf.Rad2Deg));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         static float MakePositive(float angle)
@@ -96,8 +92,6 @@ namespace UnityEngine
             float s = (float)Math.Sqrt((1f + d) * 2f);
             return new Quaternion(c.x / s, c.y / s, c.z / s, s * 0.5f).normalized;
         }
-
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
@@ -163,31 +157,6 @@ namespace UnityEngine
             return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-        {
-            float dot = Dot(a, b);
-            if (dot < 0f)
-            {
-                dot = -dot;
-                b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            if (dot > 0.9995f)
-            {
-                return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
-            }
-            double theta = Math.Acos(dot), sin = Math.Sin(theta);
-            float wa = (float)(Math.Sin((1 - t) * theta) / sin), wb = (float)(Math.Sin(t * theta) / sin);
-            return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb).normalized;
-        }
-
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            return angle == 0f ? to : SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
         public static Quaternion operator *(Quaternion l, Quaternion r)
         {
             return new Quaternion(l.w * r.x + l.x * r.w + l.y * r.z - l.z * r.y, l.w * r.y + l.y * r.w + l.z * r.x - l.x * r.z,
@@ -203,9 +172,6 @@ namespace UnityEngine
                 (xy + wz) * p.x + (1f - (xx + zz)) * p.y + (yz - wx) * p.z,
                 (xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
         }
-
-        public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 1f - 1e-6f;
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
 
         public bool Equals(Quaternion other) => x == other.x && y == other.y && z == other.z && w == other.w;
         public override bool Equals(object other) => other is Quaternion q && Equals(q);

@@ -15,23 +15,11 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-
-        public float x { get => m_XMin; set => m_XMin = value; }
-        public float y { get => m_YMin; set => m_YMin = value; }
-        public float width { get => m_Width; set => m_Width = value; }
-        public float height { get => m_Height; set => m_Height = value; }
-        public Vector2 position { get => new Vector2(m_XMin, m_YMin); set { m_XMin = value.x; m_YMin = value.y; } }
-        public Vector2 size { get => new Vector2(m_Width, m_Height); set { m_Width = value.x; m_Height = value.y; } }
-        public Vector2 center { get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f); set { m_XMin = value.x - m_Width / 2f; m_YMin = value.y - m_Height / 2f; } }
-        public float xMin { get => m_XMin; set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; } }
-        public float yMin { get => m_YMin; set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; } }
-        public float xMax { get => m_Width + m_XMin; set => m_Width = value - m_XMin; }
-        public float yMax { get => m_Height + m_YMin; set => m_Height = value - m_YMin; }
-
-        public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        public bool Contains(Vector3 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        public bool Overlaps(Rect other) => other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
+        public float x => m_XMin;
+        public float y => m_YMin;
+        public float width => m_Width;
+        public float height => m_Height;
+        public Vector2 size => new Vector2(m_Width, m_Height);
 
         public override string ToString()
         {

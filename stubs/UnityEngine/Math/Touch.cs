@@ -3,10 +3,7 @@ namespace UnityEngine
 {
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
+        public Vector2 position { get; }
+        public TouchPhase phase { get; }
     }
 }

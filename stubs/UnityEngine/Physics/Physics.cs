@@ -19,7 +19,6 @@ namespace UnityEngine
             public double Length => Math.Sqrt(Dot(this, this));
             public static D3 operator +(D3 a, D3 b) => new D3(a.x + b.x, a.y + b.y, a.z + b.z);
             public static D3 operator -(D3 a, D3 b) => new D3(a.x - b.x, a.y - b.y, a.z - b.z);
-            public static D3 operator -(D3 a) => new D3(-a.x, -a.y, -a.z);
             public static D3 operator *(D3 a, double d) => new D3(a.x * d, a.y * d, a.z * d);
             public static double Dot(D3 a, D3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
             public static D3 Cross(D3 a, D3 b) => new D3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -112,11 +111,10 @@ namespace UnityEngine
             foreach (Shape s in Candidates(layerMask))
             {
                 double t;
-                D3 n;
-                if (RayHit(s, o, d, out t, out n) && t <= maxDistance && t < best)
+                if (RayHit(s, o, d, out t) && t <= maxDistance && t < best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = s.collider, distance = (float)t, point = (o + d * t).V, normal = n.V };
+                    hitInfo = new RaycastHit { collider = s.collider, distance = (float)t, point = (o + d * t).V };
                 }
             }
             return best < double.PositiveInfinity;
@@ -212,10 +210,9 @@ namespace UnityEngine
             return AllAxes(box, s, l => Math.Abs(D3.Dot(d, l)) <= box.Radius(l) + s.Radius(l) + Eps);
         }
 
-        static bool RayHit(Shape s, D3 o, D3 d, out double t, out D3 n)
+        static bool RayHit(Shape s, D3 o, D3 d, out double t)
         {
             t = 0;
-            n = -d;
             D3 rel = o - s.c;
             if (s.r >= 0)
             {
@@ -225,8 +222,6 @@ namespace UnityEngine
                     return false;
                 }
                 t = -b - Math.Sqrt(disc);
-                D3 p = rel + d * t;
-                n = p * (1 / p.Length);
                 return t >= 0;
             }
             double lo = double.NegativeInfinity, hi = double.PositiveInfinity;
@@ -247,11 +242,7 @@ namespace UnityEngine
                 {
                     double tmp = t1; t1 = t2; t2 = tmp;
                 }
-                if (t1 > lo)
-                {
-                    lo = t1;
-                    n = v > 0 ? -s.ax[i] : s.ax[i];
-                }
+                lo = Math.Max(lo, t1);
                 hi = Math.Min(hi, t2);
             }
             t = lo;
@@ -271,31 +262,18 @@ namespace UnityEngine
             foreach (Shape s in Candidates(layerMask))
             {
                 double t;
-                D3 n;
-                if (!(s.r >= 0 ? SweepSphere(q, d, s, maxDistance, out t, out n) : SweepBox(q, d, s, maxDistance, out t, out n)))
+                if (s.r >= 0 ? SweepSphere(q, d, s, maxDistance, out t) : SweepBox(q, d, s, maxDistance, out t))
                 {
-                    continue;
+                    yield return new RaycastHit { collider = s.collider, distance = (float)t };
                 }
-                D3 point = new D3();
-                if (t > 0)
-                {
-                    // Alternating projections converge to the touching points of the two convex shapes.
-                    Shape moved = q.Moved(d * t);
-                    point = moved.c;
-                    for (int i = 0; i < 8; i++)
-                    {
-                        point = moved.Closest(s.Closest(point));
-                    }
-                }
-                yield return new RaycastHit { collider = s.collider, distance = (float)t, point = point.V, normal = n.V };
             }
         }
 
         // Each separating axis gives the interval of travel during which the projections overlap; contact starts at the latest entry.
-        static bool SweepBox(Shape a, D3 d, Shape b, double max, out double t, out D3 n)
+        static bool SweepBox(Shape a, D3 d, Shape b, double max, out double t)
         {
             double lo = 0, hi = max;
-            D3 normal = -d, rel = b.c - a.c;
+            D3 rel = b.c - a.c;
             bool ok = AllAxes(a, b, l =>
             {
                 double p = D3.Dot(rel, l), v = D3.Dot(d, l), r = a.Radius(l) + b.Radius(l) + Eps;
@@ -308,25 +286,19 @@ namespace UnityEngine
                 {
                     double tmp = t1; t1 = t2; t2 = tmp;
                 }
-                if (t1 > lo)
-                {
-                    lo = t1;
-                    normal = v > 0 ? -l : l;
-                }
+                lo = Math.Max(lo, t1);
                 hi = Math.Min(hi, t2);
                 return lo <= hi;
             });
             t = lo;
-            n = normal;
             return ok;
         }
 
         // Distance from the sphere's centre to the moving box is convex in travel: find its minimum, then the first crossing of the radius.
-        static bool SweepSphere(Shape a, D3 d, Shape s, double max, out double t, out D3 n)
+        static bool SweepSphere(Shape a, D3 d, Shape s, double max, out double t)
         {
             Func<double, double> gap = x => (a.Moved(d * x).Closest(s.c) - s.c).Length - s.r - Eps;
             t = 0;
-            n = -d;
             if (gap(0) > 0)
             {
                 double lo = 0, hi = double.IsInfinity(max) ? 1e6 : max;
@@ -360,12 +332,6 @@ namespace UnityEngine
                     }
                 }
                 t = a1;
-            }
-            D3 cp = a.Moved(d * t).Closest(s.c) - s.c;
-            double l = cp.Length;
-            if (l > 0 && t > 0)
-            {
-                n = cp * (1 / l);
             }
             return true;
         }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
 
         public Transform transform

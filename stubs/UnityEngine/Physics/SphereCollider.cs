@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public class SphereCollider : Collider
     {
-        public Vector3 center { get; set; } = Vector3.zero;
-        public float radius { get; set; } = 0.5f;
+        public Vector3 center { get; } = Vector3.zero;
+        public float radius { get; } = 0.5f;
 
         internal override Physics.Shape Shape
         {

@@ -7,9 +7,8 @@ namespace UnityEngine
     {
         static Camera mainCache;
 
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
+        public float fieldOfView { get; } = 60f;
+        public float nearClipPlane { get; } = 0.3f;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public int cullingMask { get; set; } = -1;
@@ -85,13 +84,6 @@ namespace UnityEngine
             Vector2 v = HalfView();
             Rect r = pixelRect;
             return new Vector3(r.x + (x / (z * v.x) + 1f) * 0.5f * r.width, r.y + (y / (z * v.y) + 1f) * 0.5f * r.height, z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            Vector2 n = ToNdc(position), v = HalfView();
-            Quaternion q = transform.rotation;
-            return transform.position + (q * Vector3.right * (n.x * v.x) + q * Vector3.up * (n.y * v.y) + q * Vector3.forward) * position.z;
         }
 
         public void Render()

@@ -3,6 +3,6 @@ namespace UnityEngine
 {
     public class Canvas : Behaviour
     {
-        public Camera worldCamera { get; set; }
+        public Camera worldCamera { get; }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in helper for Unity's PNG encoding and decoding of image sizes (engine not available here; nothing is rendered).
-using System;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -11,18 +10,10 @@ namespace UnityEngine
         static readonly byte[] Signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
         static uint[] crcTable;
 
-        // rows: top row first, width * channels bytes each (null: all zero); channels 3 (RGB) or 4 (RGBA), 8 bits each.
-        public static byte[] Encode(int width, int height, int channels, byte[] rows)
+        // A blank image (all zero); channels 3 (RGB) or 4 (RGBA), 8 bits each.
+        public static byte[] Encode(int width, int height, int channels)
         {
-            int stride = width * channels;
-            byte[] raw = new byte[(stride + 1) * height];
-            if (rows != null)
-            {
-                for (int y = 0; y < height; y++)
-                {
-                    Buffer.BlockCopy(rows, y * stride, raw, y * (stride + 1) + 1, stride);
-                }
-            }
+            byte[] raw = new byte[(width * channels + 1) * height];
             MemoryStream z = new MemoryStream();
             z.WriteByte(0x78);
             z.WriteByte(0x9C);

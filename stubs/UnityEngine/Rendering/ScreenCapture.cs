@@ -10,7 +10,7 @@ namespace UnityEngine
             string path = Path.GetFullPath(filename);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             int scale = superSize > 1 ? superSize : 1;
-            File.WriteAllBytes(path, PngFile.Encode(Screen.width * scale, Screen.height * scale, 3, null));
+            File.WriteAllBytes(path, PngFile.Encode(Screen.width * scale, Screen.height * scale, 3));
         }
     }
 }

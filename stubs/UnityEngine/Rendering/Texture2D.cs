@@ -1,6 +1,4 @@
-// Stand-in for Unity's UnityEngine.Texture2D (engine not available here; nothing is rendered): pixels kept in memory, PNG written for real.
-using System;
-
+// Stand-in for Unity's UnityEngine.Texture2D (engine not available here; nothing is rendered): pixels kept in memory, the PNG written is blank.
 namespace UnityEngine
 {
     public class Texture2D : Texture
@@ -47,28 +45,7 @@ namespace UnityEngine
         {
         }
 
-        public byte[] EncodeToPNG()
-        {
-            int channels = format == TextureFormat.RGB24 ? 3 : 4;
-            byte[] rows = null;
-            if (pixels != null)
-            {
-                rows = new byte[width * height * channels];
-                for (int y = 0; y < height; y++)
-                {
-                    for (int x = 0; x < width; x++)
-                    {
-                        Color c = pixels[(height - 1 - y) * width + x];
-                        float[] v = { c.r, c.g, c.b, c.a };
-                        for (int k = 0; k < channels; k++)
-                        {
-                            rows[(y * width + x) * channels + k] = (byte)Math.Round(Math.Max(0f, Math.Min(1f, v[k])) * 255f);
-                        }
-                    }
-                }
-            }
-            return PngFile.Encode(width, height, channels, rows);
-        }
+        public byte[] EncodeToPNG() => PngFile.Encode(width, height, format == TextureFormat.RGB24 ? 3 : 4);
 
         // Takes the PNG's size from its header; the image itself is not decoded (the texture is blank).
         public bool LoadImage(byte[] data)

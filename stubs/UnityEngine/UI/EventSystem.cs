@@ -19,7 +19,7 @@ namespace UnityEngine.EventSystems
 
         public bool PointerOverUI; // host/test only: true while the pointer is on a UI element
 
-        public GameObject currentSelectedGameObject { get; set; } // set: host/test only
+        public GameObject currentSelectedGameObject { get; }
 
         public bool IsPointerOverGameObject()
         {
