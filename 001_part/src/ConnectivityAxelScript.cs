@@ -32,14 +32,6 @@ public class ConnectivityAxelScript : ConnectivityScript
             && Mathf.Max(t0, t1) > Helper.E && Mathf.Min(t0, t1) < Data.length - Helper.E;
     }
 
-    public override void UpdateActivity()
-    {
-        mConnected = false;
-        foreach (Collider c in Physics.OverlapBox(transform.TransformPoint(new Vector3(0f, Data.length * 0.5f, 0f)), new Vector3(0f, Data.length * 0.5f, 0f), transform.rotation, ActivityMask))
-        {
-            ConnectivityAxelScript other = c.GetComponent<ConnectivityAxelScript>();
-            if (other != null && IsFit(other, true))
-                mConnected = true;
-        }
-    }
+    public override void UpdateActivity() => UpdateActivity<ConnectivityAxelScript>(transform.TransformPoint(new Vector3(0f, Data.length * 0.5f, 0f)),
+        new Vector3(0f, Data.length * 0.5f, 0f), transform.rotation, other => IsFit(other, true));
 }

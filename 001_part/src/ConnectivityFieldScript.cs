@@ -134,7 +134,7 @@ public class ConnectivityFieldScript : ConnectivityScript
     public static int FitCheck(ConnectivityFieldScript a, ConnectivityFieldScript b)
     {
         Vector3 at;
-        return Mathf.Max(0, Match(a, b, null, out at));
+        return RotateFitCheck(a, b, out at);
     }
 
     public static bool IsFit(ConnectivityFieldScript a, ConnectivityFieldScript b)

@@ -18,14 +18,5 @@ public class ConnectivityFixedScript : ConnectivityScript
     // 类型配对且朝向相同；位置由调用方在本连接点处的点查询保证（碰撞盒 0.2 见方）
     public bool IsFit(ConnectivityFixedScript other) => (Data.type ^ 1) == other.Data.type && Vector3.Dot(transform.up, other.transform.up) > 0.7f;
 
-    public override void UpdateActivity()
-    {
-        mConnected = false;
-        foreach (Collider c in Physics.OverlapBox(transform.position, Vector3.zero, Quaternion.identity, ActivityMask))
-        {
-            ConnectivityFixedScript other = c.GetComponent<ConnectivityFixedScript>();
-            if (other != null && IsFit(other))
-                mConnected = true;
-        }
-    }
+    public override void UpdateActivity() => UpdateActivity<ConnectivityFixedScript>(transform.position, Vector3.zero, Quaternion.identity, IsFit);
 }

@@ -27,14 +27,5 @@ public class ConnectivityHingeScript : ConnectivityScript
             && (Vector3.Dot(transform.up, other.transform.up) > 0f || !IsOriented && !other.IsOriented);
     }
 
-    public override void UpdateActivity()
-    {
-        mConnected = false;
-        foreach (Collider c in Physics.OverlapBox(transform.position, Vector3.zero, Quaternion.identity, ActivityMask))
-        {
-            ConnectivityHingeScript other = c.GetComponent<ConnectivityHingeScript>();
-            if (other != null && IsFit(other, true))
-                mConnected = true;
-        }
-    }
+    public override void UpdateActivity() => UpdateActivity<ConnectivityHingeScript>(transform.position, Vector3.zero, Quaternion.identity, other => IsFit(other, true));
 }

@@ -31,6 +31,18 @@ public abstract class ConnectivityScript : MonoBehaviour
 
     protected int ActivityMask => gameObject.layer == MovingLayer ? 1 << MovingLayer : 1 << GetMatchLayer();
 
+    // 框内有与本点配对的 T 类连接点即为已连上
+    protected void UpdateActivity<T>(Vector3 center, Vector3 halfExtents, Quaternion rotation, System.Func<T, bool> isFit) where T : ConnectivityScript
+    {
+        mConnected = false;
+        foreach (Collider c in Physics.OverlapBox(center, halfExtents, rotation, ActivityMask))
+        {
+            T other = c.GetComponent<T>();
+            if (other != null && isFit(other))
+                mConnected = true;
+        }
+    }
+
     protected void Init(int layer, Vector3 center, Vector3 size)
     {
         mLayer = layer;

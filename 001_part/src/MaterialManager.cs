@@ -6,7 +6,20 @@ using UnityEngine;
 public static class MaterialManager
 {
     private static readonly Dictionary<string, Material> materials = new Dictionary<string, Material>();
-    private static Dictionary<string, string[]> colors;
+    private static ColorTable colors;
+
+    public static ColorTable Colors
+    {
+        get
+        {
+            if (colors == null)
+            {
+                colors = new ColorTable();
+                colors.Load(new TextAsset(File.ReadAllText(Application.dataPath + "/Data/Colors.csv")));
+            }
+            return colors;
+        }
+    }
 
     public static Material Get(string id)
     {
@@ -28,18 +41,11 @@ public static class MaterialManager
             case "m_connected": return new Color(0.3f, 0.9f, 0.3f);
             case "m_fit": return new Color(1f, 0.2f, 0.2f, 0.5f);
         }
-        if (colors == null)
-        {
-            colors = new Dictionary<string, string[]>();
-            string[][] rows = CsvParser2.Parse(File.ReadAllText(Application.dataPath + "/Data/Colors.csv"));
-            for (int i = 1; i < rows.Length; i++)
-                colors[rows[i][0]] = rows[i];
-        }
-        string[] row;
-        if (!colors.TryGetValue(id, out row))
+        ColorTable.Row row = Colors.Find_ID(id);
+        if (row == null)
             return new Color(0.6f, 0.6f, 0.6f);
-        Color color = ColorTable.ToColor(row[2]);
-        if (row[3] == "Transparent")
+        Color color = ColorTable.ToColor(row.Color);
+        if (row.Type == "Transparent")
             color.a = 0.5f;
         return color;
     }

@@ -9,8 +9,6 @@ public class PaintTool : MonoBehaviour
     public static PaintTool Instance { get; private set; }
 
     public Image Icon;
-    public TextAsset Csv;
-    ColorTable colorTable;
 
     void Awake()
     {
@@ -24,12 +22,7 @@ public class PaintTool : MonoBehaviour
 
     public void SetBtnColor(string id)
     {
-        if (colorTable == null)
-        {
-            colorTable = new ColorTable();
-            colorTable.Load(Csv);
-        }
-        ColorTable.Row row = colorTable.Find_ID(id);
+        ColorTable.Row row = MaterialManager.Colors.Find_ID(id);
         if (row != null)
         {
             SetBtnColor(row);
