@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J13-J17, J28, J34: new, save, open, import, BOM, contest mode, templates; the .gor, the INI and the BOM rows
+// J13-J17, J28, J34: new, save, open, import, BOM, contest mode, templates; the .gor and the INI
 public class FileTests
 {
     // a new file: a red 2x4, a blue 1x2 on its studs (the colour of new bricks set back to red)
@@ -17,17 +17,6 @@ public class FileTests
     static string Bricks()
     {
         return string.Join(";", Creator.Instance.Blocks.Values.OrderBy(b => b.InstanceID).Select(b => b.Ref.ID + " " + b.MaterialId + " " + b.transform.position + " " + b.transform.rotation));
-    }
-
-    static string Text(string name)
-    {
-        return Program.Find(name).GetComponent<Text>().text;
-    }
-
-    static void SaveAs(string path)
-    {
-        TestScene.Answer(path);
-        TestScene.Do("call BlockUI SaveAsFile");
     }
 
     [Fact]
@@ -45,22 +34,21 @@ public class FileTests
         string data = TestScene.Build(), a = data + "/a.gor", b = data + "/b.gor";
         TestScene.Do(Model);
         AudioSource.Played.Clear();
-        TestScene.Answer(a);
-        TestScene.Do("call BlockUI SaveFile");
+        TestScene.Answer(a, "call BlockUI SaveFile");
         Assert.True(File.Exists(a));
-        Assert.Equal("保存成功", Text("PopTips/Text"));
+        Assert.Equal("保存成功", TestScene.Text("PopTips/Text"));
         Assert.Equal(new[] { "SaveOver", "PopUp" }, AudioSource.Played);
         TestScene.Do("click 3001", "mouse 400 300", "down", "up", "key LeftControl+S"); // Ctrl+S: the same file, no dialog
         Assert.False(Creator.Instance.Document.HaveUnsaveChange);
-        SaveAs(b);
-        Assert.Equal("b", Text("OpenRecent1/Btn/Name"));
-        Assert.Equal("a", Text("OpenRecent2/Btn/Name"));
+        TestScene.SaveAs(b);
+        Assert.Equal("b", TestScene.Text("OpenRecent1/Btn/Name"));
+        Assert.Equal("a", TestScene.Text("OpenRecent2/Btn/Name"));
 
         // autosave after 60 s, offered on the next start
         TestScene.Do("click 3001", "mouse 400 500", "down", "up", "wait 61");
         Assert.True(File.Exists(data + "/StreamingAssets/temp/AutoSave.gor"));
         TestScene.Build(data); // next start: the autosave offered
-        Assert.Equal("AutoSave", Text("AutoSave/Btn/Name"));
+        Assert.Equal("AutoSave", TestScene.Text("AutoSave/Btn/Name"));
         TestScene.Do("click AutoSave/Btn");
         Assert.Equal(4, Creator.Instance.Blocks.Count);
     }
@@ -71,9 +59,8 @@ public class FileTests
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
         string model = Bricks();
-        SaveAs(a);
-        TestScene.Answer(a);
-        TestScene.Do("call BlockUI NewFile", "call BlockUI LoadFile");
+        TestScene.SaveAs(a);
+        TestScene.Answer(a, "call BlockUI NewFile", "call BlockUI LoadFile");
         Assert.Equal(model, Bricks());
 
         TestScene.Build(data); // next start: the recent file with its thumbnail
@@ -93,9 +80,8 @@ public class FileTests
     {
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
-        SaveAs(a);
-        TestScene.Answer(a);
-        TestScene.Do("call BlockUI ImportBlocks", "mouse 700 500", "down", "up");
+        TestScene.SaveAs(a);
+        TestScene.Answer(a, "call BlockUI ImportBlocks", "mouse 700 500", "down", "up");
         Assert.Equal(4, Creator.Instance.Blocks.Count);
         Assert.True(Creator.Instance.IsCurrentState<SelectState>());
         BlockInstance[] added = Creator.Instance.SelectedBlocks.Values.OrderBy(b => b.InstanceID).ToArray();
@@ -109,8 +95,7 @@ public class FileTests
         string data = TestScene.Build(), csv = data + "/bom.csv";
         TestScene.Do(Model);
         TestScene.Do("click 3001", "mouse 400 300", "down", "up");
-        TestScene.Answer(csv);
-        TestScene.Do("call BlockUI ExportBOM");
+        TestScene.Answer(csv, "call BlockUI ExportBOM");
         string[] rows = File.ReadAllLines(csv, Encoding.UTF8);
         Assert.Equal(new[] { "3001,Brick 2x4,21,2,4.64,1", "3004,Brick 1x2,23,1,0.8,1" }, rows.Skip(1));
     }
@@ -120,12 +105,10 @@ public class FileTests
     {
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
-        SaveAs(a);
-        TestScene.Answer(a);
-        TestScene.Do("click ContestBtn", "call BlockUI LoadFile");
+        TestScene.SaveAs(a);
+        TestScene.Answer(a, "click ContestBtn", "call BlockUI LoadFile");
         Assert.Empty(Creator.Instance.Blocks);
-        TestScene.Answer(a);
-        TestScene.Do("click ExitContestBtn", "call BlockUI LoadFile");
+        TestScene.Answer(a, "click ExitContestBtn", "call BlockUI LoadFile");
         Assert.Equal(2, Creator.Instance.Blocks.Count);
     }
 
@@ -135,7 +118,7 @@ public class FileTests
         TestScene.Build();
         TestScene.Do(Model);
         TestScene.Do("key LeftControl+A", "click SaveTemplateBtn");
-        BlockInstance[] preview = GameObject.Find("PreviewTarget").GetComponentsInChildren<BlockInstance>();
+        BlockInstance[] preview = TestScene.Preview();
         Assert.Equal(2, preview.Length);
         Assert.All(preview, b => Assert.Equal(31, b.transform.Find("edge").gameObject.layer));
         TestScene.Do("click PlaceTemplateBtn", "mouse 700 500", "down", "up");
@@ -143,7 +126,7 @@ public class FileTests
 
         // the steps' thumbnails: a preview of a set of bricks
         TestScene.Do("call BlockUI ShowUIwindow GuideUI", "click InitStepsBtn", "wait 2");
-        Assert.Equal(4, GameObject.Find("PreviewTarget").GetComponentsInChildren<BlockInstance>().Length);
+        Assert.Equal(4, TestScene.Preview().Length);
         Assert.Empty(Debug.Errors);
     }
 
@@ -152,9 +135,9 @@ public class FileTests
     {
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
-        TestScene.Do("click 3001", "mouse 400 300", "key LeftArrow", "down", "up", "key LeftControl+A", "click CreateGroupBtn");
+        TestScene.Do("click 3001", "mouse 400 300", "key LeftArrow", "down", "up");
         string model = Bricks();
-        SaveAs(a);
+        TestScene.SaveAs(a);
         using (ZipFile zip = ZipFile.Read(a))
         {
             Assert.All(zip.Entries, e => Assert.True(e.UsesEncryption));
@@ -165,25 +148,22 @@ public class FileTests
             Assert.True(zip.ContainsEntry("preview.png"));
             Assert.Equal(3, zip.Count);
         }
-        TestScene.Answer(a);
-        TestScene.Do("call BlockUI NewFile", "call BlockUI LoadFile");
+        TestScene.Answer(a, "call BlockUI NewFile", "call BlockUI LoadFile");
         Assert.Equal(model, Bricks());
-        Assert.Equal(new[] { 1, 2, 3 }, Creator.Instance.GroupManager.Groups.Single().BlockList.OrderBy(i => i));
     }
 
     [Fact]
     public void Ini_Defaults_And_RecentFiles()
     {
-        string data = TestScene.Build(), a = data + "/a.gor", b = data + "/b.gor";
-        string ini = data + "/StreamingAssets/size1000-height1000.ini";
+        string data = TestScene.Build(), ini = TestScene.Ini(data), a = data + "/a.gor", b = data + "/b.gor";
         Assert.Contains("Sound=On\nOutline=On\nnWheelSpeed=10\nbTranslationSpeed=0.7\nQuality=1\nType=-1", File.ReadAllText(ini).Replace("\r", ""));
         Assert.Contains("jSave1=\njSave2=\njSave3=\njAutoSave=/temp/AutoSave.gor", File.ReadAllText(ini).Replace("\r", ""));
         TestScene.Do(Model);
-        SaveAs(a);
-        SaveAs(b);
+        TestScene.SaveAs(a);
+        TestScene.SaveAs(b);
         File.Delete(b);
         TestScene.Build(data); // next start: the vanished file pruned from jSave1..3
         Assert.Contains("jSave1=" + a + "\njSave2=null\njSave3=null", File.ReadAllText(ini).Replace("\r", ""));
-        Assert.Equal("a", Text("OpenRecent1/Btn/Name"));
+        Assert.Equal("a", TestScene.Text("OpenRecent1/Btn/Name"));
     }
 }

@@ -10,30 +10,22 @@ public class GroupAndStepTests
     static string ThreeBricks()
     {
         string data = TestScene.Build();
-        TestScene.Do("click 3001", TestScene.MouseAt(new Vector3(-4, 0, 0)), "down", "up", "click 3004", TestScene.MouseAt(new Vector3(4, 0, 0)), "down", "up",
-            "click 3022", TestScene.MouseAt(new Vector3(0, 0, 6)), "down", "up");
+        TestScene.Place("3001", new Vector3(-4, 0, 0));
+        TestScene.Place("3004", new Vector3(4, 0, 0));
+        TestScene.Place("3022", new Vector3(0, 0, 6));
         return data;
     }
 
-    // clicks on the bricks' tops: the first one alone unless add, the others with Ctrl
-    static void Pick(bool add, params int[] ids)
-    {
-        foreach (int id in ids)
-        {
-            Bounds bb = Creator.Instance.Blocks[id].AABB;
-            TestScene.Do(add || id != ids[0] ? "down LeftControl" : "up LeftControl", TestScene.MouseAt(new Vector3(bb.center.x, bb.max.y, bb.center.z)), "down", "up");
-        }
-        TestScene.Do("up LeftControl");
-    }
+    static void Click(int id, bool ctrl = false) => TestScene.Click(Creator.Instance.Blocks[id], ctrl);
 
     // groups made from the selection: 1 (bricks 1, 2) holding 2 (brick 2) holding 3 (brick 2); 4 (brick 3) holding 5 (brick 3)
     static string FiveGroups()
     {
         string data = ThreeBricks();
         TestScene.Do("key LeftControl+A", "click CreateGroupBtn");
-        Pick(false, 2);
+        Click(2);
         TestScene.Do("click CreateGroupBtn", "click CreateGroupBtn");
-        Pick(false, 3);
+        Click(3);
         TestScene.Do("click CreateGroupBtn", "click CreateGroupBtn");
         return data;
     }
@@ -45,11 +37,6 @@ public class GroupAndStepTests
         return string.Join("|", Program.Find("Groups").GetComponentsInChildren<Text>().Select(t => t.text));
     }
 
-    static string[] Preview()
-    {
-        return GameObject.Find("PreviewTarget").GetComponentsInChildren<BlockInstance>().Select(b => b.Ref.ID).ToArray();
-    }
-
     [Fact]
     public void J24_Groups()
     {
@@ -59,7 +46,7 @@ public class GroupAndStepTests
         // a group's row selects its bricks and previews them
         TestScene.Do("click GroupTemp(Clone)#2");
         Assert.Equal(new[] { 2 }, Creator.Instance.SelectedBlocks.Keys);
-        Assert.Equal(new[] { "3004" }, Preview());
+        Assert.Equal("3004", Assert.Single(TestScene.Preview()).Ref.ID);
 
         // removing group 1 lifts group 2 to the top
         TestScene.Do("click GroupTemp(Clone)#1", "click RemoveGroupBtn");
@@ -78,8 +65,8 @@ public class GroupAndStepTests
     {
         string file = Path.Combine(FiveGroups(), "groups.gor");
         string before = Groups();
-        TestScene.Answer(file);
-        TestScene.Do("call BlockUI SaveAsFile", "call BlockUI NewFile");
+        TestScene.SaveAs(file);
+        TestScene.Do("call BlockUI NewFile");
         Assert.Equal("", Rows());
         using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(file))
         {
@@ -87,8 +74,7 @@ public class GroupAndStepTests
             zip["groups.xml"].ExtractWithPassword(xml, Global.PW);
             Assert.Equal((byte)'>', xml.ToArray().Last()); // the XML alone, nothing after it
         }
-        TestScene.Answer(file);
-        TestScene.Do("call BlockUI LoadFile");
+        TestScene.Answer(file, "call BlockUI LoadFile");
         Assert.Equal(before, Groups());
         Assert.Equal(Tree, Rows());
     }
@@ -108,7 +94,7 @@ public class GroupAndStepTests
     {
         ThreeBricks();
         TestScene.Do("call BlockUI ShowUIwindow GuideUI", "click InitStepsBtn", "click AddStepBtn");
-        Pick(false, 2);
+        Click(2);
         TestScene.Do("call StepUITemp(Clone)#2 AddParts", "wait 2");
         Assert.Equal("1,3|2", Steps());
 
@@ -121,7 +107,7 @@ public class GroupAndStepTests
 
         // thumbnails: each step's image is its render texture; the last one made (step 2) holds step 2's parts
         Assert.All(GuideUI.Instance.StepUIs.Values, s => Assert.Same(s.Rendertexture, s.Img.texture));
-        Assert.Equal(new[] { "3004" }, Preview());
+        Assert.Equal("3004", Assert.Single(TestScene.Preview()).Ref.ID);
 
         // steps made again from the model
         TestScene.Do("click InitStepsBtn");
@@ -134,14 +120,15 @@ public class GroupAndStepTests
     {
         ThreeBricks();
         TestScene.Do("call BlockUI ShowUIwindow GuideUI", "click InitStepsBtn", "click AddStepBtn", "click AddStepBtn");
-        Pick(false, 1, 2);
+        Click(1);
+        Click(2, true);
         TestScene.Do("call StepUITemp(Clone)#2 AddParts");
         Assert.Equal("3|1,2|", Steps());
 
         // one part from step 2, one from step 1 (shown by its tab)
-        Pick(false, 2);
+        Click(2);
         TestScene.Do("click StepUITemp(Clone)#1");
-        Pick(true, 3);
+        Click(3, true);
         TestScene.Do("call StepUITemp(Clone)#3 AddParts");
         Assert.Equal("|1|2,3", Steps());
         Assert.All(GuideUI.Instance.Parts.Values, p => Assert.Contains(p.ID, GuideUI.Instance.Steps.Single(s => s.StepID == p.StepID).Parts.Keys));

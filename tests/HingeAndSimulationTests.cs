@@ -4,18 +4,10 @@ using Xunit;
 
 public class HingeAndSimulationTests
 {
-    static BlockInstance Place(string id, Vector3 at)
-    {
-        TestScene.Do("click " + id, TestScene.MouseAt(at), "down", "up");
-        return Creator.Instance.Blocks.Values.OrderBy(b => b.InstanceID).Last();
-    }
-
     static BlockInstance Put(string id, float x, float y, float z)
     {
         return Creator.Instance.CreateBlockByNode(new BlockNode { BlockId = id, Position = new Vector3(x, y, z), Rotation = Quaternion.identity, MaterialId = "21" }, Creator.Instance.Blocks.Count + 1);
     }
-
-    static Vector3 Top(BlockInstance b) => new Vector3(b.AABB.center.x, b.AABB.max.y, b.AABB.center.z);
 
     // drags the hinge handle on by the angle about the axis through center
     static void Turn(Vector3 center, Vector3 axis, float angle)
@@ -28,10 +20,10 @@ public class HingeAndSimulationTests
     public void J10_HingeRotation()
     {
         TestScene.Build();
-        BlockInstance round = Place("4073", Top(Place("3001", Vector3.zero)));
-        BlockInstance top = Place("3004", Top(round));
+        BlockInstance round = TestScene.Place("4073", TestScene.Top(TestScene.Place("3001", Vector3.zero)));
+        BlockInstance top = TestScene.Place("3004", TestScene.Top(round));
         Vector3 stud = round.transform.TransformPoint(new Vector3(0.4f, 0.32f, 0.4f)), corner = top.transform.position;
-        TestScene.Do("click HingeTool", TestScene.MouseAt(Top(top)), "down", "up");
+        TestScene.Do("click HingeTool", TestScene.MouseAt(TestScene.Top(top)), "down", "up");
         Assert.True(Creator.Instance.IsCurrentState<RotateState>());
 
         Turn(stud, Vector3.up, 90);
@@ -48,7 +40,7 @@ public class HingeAndSimulationTests
         TestScene.Build();
         Put("3937", 0, 0, 0);
         BlockInstance plate = Put("3938", 0, 0.64f, 0);
-        TestScene.Do("click HingeTool", TestScene.MouseAt(Top(plate)), "down", "up");
+        TestScene.Do("click HingeTool", TestScene.MouseAt(TestScene.Top(plate)), "down", "up");
         Vector3 hinge = new Vector3(0.8f, 0.64f, 0.4f);
 
         Turn(hinge, Vector3.right, 60);
@@ -102,9 +94,9 @@ public class HingeAndSimulationTests
     public void J23_Simulation()
     {
         TestScene.Build();
-        BlockInstance brick = Place("3001", Vector3.zero);
-        BlockInstance top = Place("3004", Top(brick));
-        Vector3 grab = Top(top);
+        BlockInstance brick = TestScene.Place("3001", Vector3.zero);
+        BlockInstance top = TestScene.Place("3004", TestScene.Top(brick));
+        Vector3 grab = TestScene.Top(top);
         TestScene.Do("key LeftControl+Slash");
         Assert.True(Creator.Instance.IsCurrentState<SimulateState>());
         Assert.False(brick.gameObject.activeSelf);
@@ -127,7 +119,7 @@ public class HingeAndSimulationTests
     public void J36_Outlines()
     {
         TestScene.Build();
-        BlockInstance brick = Place("3004", Vector3.zero);
+        BlockInstance brick = TestScene.Place("3004", Vector3.zero);
         Vector3[] lines = brick.EdgeRender.GetComponent<MeshFilter>().mesh.vertices;
         Assert.Equal(24, lines.Length); // the 12 edges of the box, no face diagonals
         for (int i = 0; i < lines.Length; i += 2)
@@ -137,9 +129,9 @@ public class HingeAndSimulationTests
         }
 
         TestScene.Do("call BlockUI ShowSettingUI", "click OutlineBtn");
-        bool on = Program.Find("OutlineBtn").GetComponent<UnityEngine.UI.Toggle>().isOn;
+        bool on = TestScene.IsOn("OutlineBtn");
         Assert.Equal(on, brick.EdgeRender.enabled);
-        Assert.Equal(on, Place("3022", new Vector3(4, 0, 4)).EdgeRender.enabled);
+        Assert.Equal(on, TestScene.Place("3022", new Vector3(4, 0, 4)).EdgeRender.enabled);
         TestScene.Do("click OutlineBtn");
         Assert.All(Creator.Instance.Blocks.Values, b => Assert.Equal(!on, b.EdgeRender.enabled));
     }

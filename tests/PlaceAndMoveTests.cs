@@ -7,10 +7,7 @@ public class PlaceAndMoveTests
 {
     static Creator C => Creator.Instance;
 
-    static string MouseOnTop(BlockInstance b)
-    {
-        return TestScene.MouseAt(new Vector3(b.AABB.center.x, b.AABB.max.y, b.AABB.center.z));
-    }
+    static string MouseOnTop(BlockInstance b) => TestScene.MouseAt(TestScene.Top(b));
 
     static bool Joined(BlockInstance a, BlockInstance b)
     {
@@ -52,8 +49,7 @@ public class PlaceAndMoveTests
     public void J4_MoveBrick()
     {
         TestScene.Build();
-        TestScene.Do("click 3001", TestScene.MouseAt(Vector3.zero), "down", "up", "click 3004", TestScene.MouseAt(new Vector3(6f, 0f, 6f)), "down", "up");
-        BlockInstance a = C.Blocks[1], b = C.Blocks[2];
+        BlockInstance a = TestScene.Place("3001", Vector3.zero), b = TestScene.Place("3004", new Vector3(6f, 0f, 6f));
         Vector3 start = b.transform.position;
 
         // drag b onto a's studs, turn it a quarter with an arrow key, click to drop it
@@ -110,8 +106,7 @@ public class PlaceAndMoveTests
     public void PosesTabAndClash()
     {
         TestScene.Build();
-        TestScene.Do("click 3001", TestScene.MouseAt(Vector3.zero), "down", "up");
-        BlockInstance a = C.Blocks[1];
+        BlockInstance a = TestScene.Place("3001", Vector3.zero);
         TestScene.Do("click 3004", MouseOnTop(a));
         BlockInstance b = C.Blocks[2];
 

@@ -1,36 +1,10 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class SelectAndEditTests
 {
     static Creator C => Creator.Instance;
-
-    // a brick from the palette dropped where the mouse points
-    static BlockInstance Put(string id, Vector3 at)
-    {
-        TestScene.Do("click " + id, TestScene.MouseAt(at), "down", "up");
-        return C.Blocks.Values.OrderBy(b => b.InstanceID).Last();
-    }
-
-    static Vector3 Top(BlockInstance b)
-    {
-        return new Vector3(b.AABB.center.x, b.AABB.max.y, b.AABB.center.z);
-    }
-
-    // a point on the brick's top that a brick on its studs leaves free
-    static string On(BlockInstance b)
-    {
-        return TestScene.MouseAt(new Vector3(b.AABB.max.x - 0.4f, b.AABB.max.y, b.AABB.center.z));
-    }
-
-    static void Click(BlockInstance b, bool ctrl = false)
-    {
-        TestScene.Do(On(b));
-        TestScene.Do(ctrl ? new[] { "down LeftControl", "down", "up", "up LeftControl" } : new[] { "down", "up" });
-    }
 
     static int[] Selected => C.SelectedBlocks.Keys.OrderBy(i => i).ToArray();
 
@@ -40,11 +14,11 @@ public class SelectAndEditTests
     static BlockInstance[] Model()
     {
         TestScene.Build();
-        BlockInstance a = Put("3001", Vector3.zero);
-        BlockInstance b = Put("3004", Top(a));
-        BlockInstance c = Put("3001", new Vector3(-10, 0, 0));
-        BlockInstance d = Put("3004", new Vector3(10, 0, 0));
-        Click(c);
+        BlockInstance a = TestScene.Place("3001", Vector3.zero);
+        BlockInstance b = TestScene.Place("3004", TestScene.Top(a));
+        BlockInstance c = TestScene.Place("3001", new Vector3(-10, 0, 0));
+        BlockInstance d = TestScene.Place("3004", new Vector3(10, 0, 0));
+        TestScene.Click(c);
         TestScene.Do("click PaintColorBtn", "click PaintColors/Solid/23", TestScene.MouseAt(new Vector3(0, 0, -12)), "down", "up");
         Assert.Empty(C.SelectedBlocks);
         return new[] { a, b, c, d };
@@ -61,11 +35,11 @@ public class SelectAndEditTests
     public void J3_Select()
     {
         BlockInstance[] m = Model();
-        Click(m[2]);
+        TestScene.Click(m[2]);
         Assert.Equal(Ids(m[2]), Selected);
-        Click(m[3], true);
+        TestScene.Click(m[3], true);
         Assert.Equal(Ids(m[2], m[3]), Selected);
-        Click(m[2], true);
+        TestScene.Click(m[2], true);
         Assert.Equal(Ids(m[3]), Selected);
         TestScene.Do("key LeftControl+I");
         Assert.Equal(Ids(m[0], m[1], m[2]), Selected);
@@ -78,26 +52,21 @@ public class SelectAndEditTests
     public void SelectionModes()
     {
         BlockInstance[] m = Model();
-        var modes = new Dictionary<string, int[]>
+        // by colour (a, b, d red), by shape (a and c, red and blue 2x4), by both, connected bricks, one brick
+        var modes = new (string tool, BlockInstance brick, int[] selected)[]
         {
-            { "ColorSelectionTool", Ids(m[0], m[1], m[3]) },
-            { "ShapeSelectionTool", Ids(m[1], m[3]) },
-            { "ColorAndShapeSelectionTool", Ids(m[1], m[3]) },
-            { "ConnectedSelectionTool", Ids(m[0], m[1]) },
-            { "SingleSelectionTool", Ids(m[1]) },
+            ("ColorSelectionTool", m[1], Ids(m[0], m[1], m[3])),
+            ("ShapeSelectionTool", m[2], Ids(m[0], m[2])),
+            ("ColorAndShapeSelectionTool", m[2], Ids(m[2])),
+            ("ConnectedSelectionTool", m[1], Ids(m[0], m[1])),
+            ("SingleSelectionTool", m[1], Ids(m[1])),
         };
         foreach (var mode in modes)
         {
-            TestScene.Do("call SelectionTool ShowChildBtn", "click " + mode.Key);
-            Click(m[1]);
-            Assert.Equal(mode.Value, Selected);
+            TestScene.Do("call SelectionTool ShowChildBtn", "click " + mode.tool);
+            TestScene.Click(mode.brick);
+            Assert.Equal(mode.selected, Selected);
         }
-        TestScene.Do("call SelectionTool ShowChildBtn", "click ShapeSelectionTool");
-        Click(m[2]);
-        Assert.Equal(Ids(m[0], m[2]), Selected);
-        TestScene.Do("call SelectionTool ShowChildBtn", "click ColorAndShapeSelectionTool");
-        Click(m[2]);
-        Assert.Equal(Ids(m[2]), Selected);
     }
 
     [Fact]
@@ -111,7 +80,7 @@ public class SelectAndEditTests
         TestScene.Do(TestScene.MouseAt(m[0].AABB.center + new Vector3(0, 0, -3)), "down", TestScene.MouseAt(m[3].AABB.max + new Vector3(1, 1, 3)), "up");
         Assert.Equal(Ids(m[3]), Selected);
         // with Ctrl the box adds to the selection
-        Click(m[2]);
+        TestScene.Click(m[2]);
         TestScene.Do("down LeftControl", from, "down", to, "up", "up LeftControl");
         Assert.Equal(Ids(m[2], m[3]), Selected);
     }
@@ -120,7 +89,7 @@ public class SelectAndEditTests
     public void J5_Clone()
     {
         BlockInstance[] m = Model();
-        Click(m[2]);
+        TestScene.Click(m[2]);
         TestScene.Do("click CloneTool");
         Assert.True(C.IsCurrentState<MoveState>());
         TestScene.Do(TestScene.MouseAt(new Vector3(0, 0, 10)), "down", "up");
@@ -129,7 +98,7 @@ public class SelectAndEditTests
         Assert.True(copy.transform.position.z > 5 && m[2].transform.position.x < -5);
         Assert.True(C.IsCurrentState<CloneState>());
         // in the clone tool a click on a brick gives another copy to place
-        Click(m[3]);
+        TestScene.Click(m[3]);
         TestScene.Do(TestScene.MouseAt(new Vector3(10, 0, 10)), "down", "up");
         Assert.Equal("3004", C.Blocks[6].Ref.ID);
         Assert.Equal(6, C.Blocks.Count);
@@ -140,9 +109,9 @@ public class SelectAndEditTests
     {
         BlockInstance[] m = Model();
         string before = State();
-        Click(m[2]);
+        TestScene.Click(m[2]);
         TestScene.Do("click DeleteTool");
-        Click(m[3]);
+        TestScene.Click(m[3]);
         Assert.Equal(Ids(m[0], m[1]), C.Blocks.Keys.OrderBy(i => i).ToArray());
         TestScene.Do("key LeftControl+Z", "key LeftControl+Z");
         Assert.Equal(before, State());
@@ -154,9 +123,9 @@ public class SelectAndEditTests
         BlockInstance[] m = Model();
         GameObject show = Program.Find("ShowBlockBtn");
         Assert.False(show.activeSelf);
-        Click(m[2]);
+        TestScene.Click(m[2]);
         TestScene.Do("click HideTool");
-        Click(m[3]);
+        TestScene.Click(m[3]);
         Assert.Equal(new[] { true, true, false, false }, m.Select(b => b.Visible));
         Assert.True(show.activeSelf);
         TestScene.Do("click ShowBlockBtn");
@@ -171,7 +140,7 @@ public class SelectAndEditTests
         Assert.Equal(ColorTable.ToColor("(13.105.171)"), m[2].BlockRender.material.color);
         TestScene.Do("click PaintTool", "click PaintColorBtn", "click PaintColors/Solid/24");
         Assert.True(C.IsCurrentState<PaintState>());
-        Click(m[3]);
+        TestScene.Click(m[3]);
         Assert.Equal(new[] { "21", "21", "23", "24" }, m.Select(b => b.MaterialId));
         TestScene.Do("key LeftControl+Z");
         Assert.Equal("21", m[3].MaterialId);
@@ -183,11 +152,11 @@ public class SelectAndEditTests
     {
         BlockInstance[] m = Model();
         TestScene.Do("click PaintColorBtn", "click PaintColors/Solid/24", "click ColorPickerTool");
-        Click(m[2]);
+        TestScene.Click(m[2]);
         Assert.Equal("23", Global.CurrentPaintColor);
         Assert.Equal(ColorTable.ToColor("(13.105.171)"), Program.Find("PaintTool").GetComponent<PaintTool>().Icon.color);
         TestScene.Do("click PaintTool");
-        Click(m[3]);
+        TestScene.Click(m[3]);
         Assert.Equal("23", m[3].MaterialId);
     }
 
@@ -199,10 +168,10 @@ public class SelectAndEditTests
         string[][] actions =
         {
             new[] { "click 3004", TestScene.MouseAt(new Vector3(0, 0, 10)), "down", "up" },
-            new[] { On(m[1]), "down", TestScene.MouseAt(new Vector3(5, 0, 6)), TestScene.MouseAt(new Vector3(5, 0, 8)), "up", "key LeftArrow", "down", "up" },
-            new[] { On(m[3]), "down", "up", "key Delete" },
-            new[] { On(m[0]), "down", "up", "click PaintColorBtn", "click PaintColors/Solid/28" },
-            new[] { On(m[2]), "down", "up", "click HideTool", "key Escape" },
+            new[] { TestScene.On(m[1]), "down", TestScene.MouseAt(new Vector3(5, 0, 6)), TestScene.MouseAt(new Vector3(5, 0, 8)), "up", "key LeftArrow", "down", "up" },
+            new[] { TestScene.On(m[3]), "down", "up", "key Delete" },
+            new[] { TestScene.On(m[0]), "down", "up", "click PaintColorBtn", "click PaintColors/Solid/28" },
+            new[] { TestScene.On(m[2]), "down", "up", "click HideTool", "key Escape" },
             new[] { "click ShowBlockBtn" },
         };
         foreach (string[] action in actions)
@@ -225,8 +194,8 @@ public class SelectAndEditTests
     public void J12_CopyAndPaste()
     {
         BlockInstance[] m = Model();
-        Click(m[0]);
-        Click(m[1], true);
+        TestScene.Click(m[0]);
+        TestScene.Click(m[1], true);
         TestScene.Do("key LeftControl+C", "key LeftControl+V", TestScene.MouseAt(new Vector3(0, 0, 10)), "down", "up");
         Assert.Equal(6, C.Blocks.Count);
         BlockInstance a = C.Blocks[5], b = C.Blocks[6];
@@ -239,22 +208,21 @@ public class SelectAndEditTests
     public void J35_ToolButtons()
     {
         TestScene.Build();
-        bool On(string name) => Program.Find(name).GetComponent<Toggle>().isOn;
         TestScene.Do("click PaintTool");
-        Assert.True(C.IsCurrentState<PaintState>() && On("PaintTool") && !On("SelectionTool"));
+        Assert.True(C.IsCurrentState<PaintState>() && TestScene.IsOn("PaintTool") && !TestScene.IsOn("SelectionTool"));
         TestScene.Do("click DeleteTool");
-        Assert.True(C.IsCurrentState<DeleteState>() && On("DeleteTool") && !On("PaintTool"));
+        Assert.True(C.IsCurrentState<DeleteState>() && TestScene.IsOn("DeleteTool") && !TestScene.IsOn("PaintTool"));
         TestScene.Do(TestScene.MouseAt(Vector3.zero), "key Escape");
-        Assert.True(C.IsCurrentState<SelectState>() && On("SelectionTool") && !On("DeleteTool"));
+        Assert.True(C.IsCurrentState<SelectState>() && TestScene.IsOn("SelectionTool") && !TestScene.IsOn("DeleteTool"));
         TestScene.Do("call SelectionTool ShowChildBtn", "click ColorSelectionTool", "click HideTool", "click SelectionTool");
         Assert.Equal(SelectMode.Color, C.CurrentState<SelectState>().Mode);
-        Assert.True(On("ColorSelectionTool") && !On("SingleSelectionTool") && !On("HideTool"));
+        Assert.True(TestScene.IsOn("ColorSelectionTool") && !TestScene.IsOn("SingleSelectionTool") && !TestScene.IsOn("HideTool"));
         // the tabs bring their panel to the front
         Transform blocks = Program.Find("BlockScroll").transform, templates = Program.Find("TemplateScroll").transform;
         Assert.True(templates.GetSiblingIndex() < blocks.GetSiblingIndex());
         TestScene.Do("click TemplatesTab");
-        Assert.True(!On("BlocksTab") && templates.GetSiblingIndex() > blocks.GetSiblingIndex());
+        Assert.True(!TestScene.IsOn("BlocksTab") && templates.GetSiblingIndex() > blocks.GetSiblingIndex());
         TestScene.Do("click BlocksTab");
-        Assert.True(!On("TemplatesTab") && templates.GetSiblingIndex() < blocks.GetSiblingIndex());
+        Assert.True(!TestScene.IsOn("TemplatesTab") && templates.GetSiblingIndex() < blocks.GetSiblingIndex());
     }
 }

@@ -29,7 +29,7 @@ public class StartTests
         Assert.True(Creator.Instance.IsCurrentState<SelectState>());
 
         // the INI: written with its defaults on the first start, read on the second
-        string ini = Path.Combine(data, "StreamingAssets", "size1000-height1000.ini");
+        string ini = TestScene.Ini(data);
         Assert.Contains("color=38A5BCFF", File.ReadAllText(ini));
         File.WriteAllText(ini, File.ReadAllText(ini).Replace("color=38A5BCFF", "color=FF0000FF"));
         TestScene.Build(data);

@@ -1,9 +1,11 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -61,10 +63,14 @@ public static class TestScene
         }
     }
 
-    public static void Answer(params string[] answers)
+    // the commands, a file dialog they open answered with path
+    public static void Answer(string path, params string[] lines)
     {
-        Console.SetIn(new StringReader(string.Join("\n", answers) + "\n"));
+        Console.SetIn(new StringReader(path + "\n"));
+        Do(lines);
     }
+
+    public static void SaveAs(string path) => Answer(path, "call BlockUI SaveAsFile");
 
     // the "mouse x y" command that points at a world point
     public static string MouseAt(Vector3 world)
@@ -72,4 +78,31 @@ public static class TestScene
         Vector3 p = Camera.main.WorldToScreenPoint(world);
         return string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", p.x, p.y);
     }
+
+    // a brick from the palette dropped where the mouse points
+    public static BlockInstance Place(string id, Vector3 at)
+    {
+        Do("click " + id, MouseAt(at), "down", "up");
+        return Creator.Instance.Blocks.Values.OrderBy(b => b.InstanceID).Last();
+    }
+
+    public static Vector3 Top(BlockInstance b) => new Vector3(b.AABB.center.x, b.AABB.max.y, b.AABB.center.z);
+
+    // a point on the brick's top that a brick on its studs leaves free
+    public static string On(BlockInstance b) => MouseAt(new Vector3(b.AABB.max.x - 0.4f, b.AABB.max.y, b.AABB.center.z));
+
+    public static void Click(BlockInstance b, bool ctrl = false)
+    {
+        Do(On(b));
+        Do(ctrl ? new[] { "down LeftControl", "down", "up", "up LeftControl" } : new[] { "down", "up" });
+    }
+
+    // a UI object's text, a toggle's state, by the host's names
+    public static string Text(string name) => Program.Find(name).GetComponent<Text>().text;
+
+    public static bool IsOn(string name) => Program.Find(name).GetComponent<Toggle>().isOn;
+
+    public static BlockInstance[] Preview() => GameObject.Find("PreviewTarget").GetComponentsInChildren<BlockInstance>();
+
+    public static string Ini(string data) => data + "/StreamingAssets/size1000-height1000.ini";
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -5,21 +6,14 @@ using UnityEngine.UI;
 using Xunit;
 
 // J18-J22, J26, J27, J29-J33: view mode, settings, finding parts, camera, selection size, tutorial, tips, sounds, tags,
-// feedback, arrow note, debug tools; the INI kept between starts, search matching
+// feedback, arrow note, debug tools; search matching
 public class ViewAndSettingsTests
 {
-    static string Text(string name)
-    {
-        return Program.Find(name).GetComponent<Text>().text;
-    }
-
     // the palette buttons shown
     static string Shown()
     {
         return string.Join(",", Program.Find("BlockContent").GetComponentsInChildren<BlockBtn>().Select(b => b.Row.ID).OrderBy(id => id));
     }
-
-    static readonly string[] Brick = { "click 3001", "mouse 640 360", "down", "up" };
 
     [Fact]
     public void J18_ViewMode_Skybox_Screenshot()
@@ -42,8 +36,7 @@ public class ViewAndSettingsTests
         Assert.NotEqual(from, Camera.main.transform.position);
         TestScene.Do("click CameraModeBtn");
 
-        TestScene.Answer(shot);
-        TestScene.Do("click ScreenshotBtn");
+        TestScene.Answer(shot, "click ScreenshotBtn");
         Assert.True(File.Exists(shot));
         TestScene.Do("frames 5");
         Assert.True(viewUI.activeSelf);
@@ -56,7 +49,7 @@ public class ViewAndSettingsTests
     [Fact]
     public void J19_Settings_KeptInIni()
     {
-        string data = TestScene.Build(), ini = data + "/StreamingAssets/size1000-height1000.ini";
+        string data = TestScene.Build(), ini = TestScene.Ini(data);
         TestScene.Do("call BlockUI ShowSettingUI", "click SoundBtn", "click OutlineBtn", "click OutlineBtn", "type GraphicsSettings 2",
             "type WheelSpeedSlider 20", "type TranslationSpeedSlider 1.5", "click DefaultColorBtn", "click DefaultColors/Solid/23", "click Background3");
         Assert.False(SoundController.IsSound);
@@ -68,14 +61,14 @@ public class ViewAndSettingsTests
         TestScene.Build(data);
         ModelCamera mc = Camera.main.GetComponent<ModelCamera>();
         Assert.Equal(new object[] { false, true, 20f, 1.5f, 2, true, "23", Color.white },
-            new object[] { SoundController.IsSound, Program.Find("SoundBtn").GetComponent<Toggle>().isOn, mc.WheelSpeed, mc.TranslationSpeed,
+            new object[] { SoundController.IsSound, TestScene.IsOn("SoundBtn"), mc.WheelSpeed, mc.TranslationSpeed,
                 Program.Find("GraphicsSettings").GetComponent<Dropdown>().value, Creator.Instance.SideLight.enabled, Global.CurrentColor, Camera.main.backgroundColor });
 
         TestScene.Do("call BlockUI ShowSettingUI", "click SoundBtn", "click OutlineBtn");
         TestScene.Build(data);
         Assert.True(SoundController.IsSound);
         Assert.True(Global.ShowOutline);
-        Assert.False(Program.Find("SoundBtn").GetComponent<Toggle>().isOn);
+        Assert.False(TestScene.IsOn("SoundBtn"));
     }
 
     [Fact]
@@ -92,7 +85,7 @@ public class ViewAndSettingsTests
         Assert.Equal(new Vector2(75, 75), Program.Find("BlockContent").GetComponent<GridLayoutGroup>().cellSize);
     }
 
-    // search by ID, name, key (exact matches first) and a tag kept in the tags file; no match shows nothing
+    // search by part of an ID, a name, a key, a tag kept in the tags file; no match shows nothing
     [Fact]
     public void Search_MatchesIdNameKeyTag()
     {
@@ -125,7 +118,7 @@ public class ViewAndSettingsTests
         TestScene.Do("call BlockUI UIResetCamera");
         Assert.True((new Vector3(0, 20, -20) - cam.position).magnitude < 0.01f);
         Assert.True(Grid.Instance.Circle.activeSelf);
-        TestScene.Do(Brick);
+        TestScene.Place("3001", Vector3.zero);
         TestScene.Do("call BlockUI UIFocusBlock");
         Assert.Equal(Creator.Instance.Blocks[1].transform.position, mc.Target.transform.position);
     }
@@ -134,7 +127,7 @@ public class ViewAndSettingsTests
     public void J22_SelectionSize()
     {
         TestScene.Build();
-        TestScene.Do(Brick);
+        TestScene.Place("3001", Vector3.zero);
         TestScene.Do("call BaseGrid ShowSelectionBoundSize");
         GameObject g = Program.Find("BoundsGizmos");
         Assert.True(g.activeSelf);
@@ -146,18 +139,18 @@ public class ViewAndSettingsTests
     {
         TestScene.Build();
         TestScene.Do("click TutorialBtn");
-        Assert.Equal("添加零件", Text("TitleText"));
+        Assert.Equal("添加零件", TestScene.Text("TitleText"));
         Assert.True(Program.Find("TutorialTips/Left").activeSelf);
         Assert.False(Program.Find("PrevBtn").activeSelf);
         TestScene.Do("click NextBtn");
-        Assert.Equal("选择", Text("TitleText"));
+        Assert.Equal("选择", TestScene.Text("TitleText"));
         Assert.True(Program.Find("TutorialTips/Top").activeSelf);
         TestScene.Do("click NextBtn");
-        Assert.Equal("按 Ctrl+S 保存文件。", Text("ExplanatoryText"));
+        Assert.Equal("按 Ctrl+S 保存文件。", TestScene.Text("ExplanatoryText"));
         Assert.False(Program.Find("TutorialTips").activeSelf);
         Assert.True(Program.Find("OverBtn").activeSelf);
         TestScene.Do("click PrevBtn");
-        Assert.Equal("选择", Text("TitleText"));
+        Assert.Equal("选择", TestScene.Text("TitleText"));
         TestScene.Do("click OverBtn");
         Assert.False(Program.Find("Tutorial").activeSelf);
         Assert.False(Program.Find("TutorialTips").activeSelf);
@@ -169,13 +162,12 @@ public class ViewAndSettingsTests
         string data = TestScene.Build();
         TestScene.Do("click Plates");
         Assert.True(Program.Find("Tips").activeSelf);
-        Assert.Equal("薄板", Text("Tips/Text"));
-        TestScene.Do(Brick);
+        Assert.Equal("薄板", TestScene.Text("Tips/Text"));
+        TestScene.Place("3001", Vector3.zero);
         Assert.False(Program.Find("Tips").activeSelf);
-        Assert.Equal("Brick 2x4 (3001)", Text("StatusBar/Information"));
-        TestScene.Answer(data + "/a.gor");
-        TestScene.Do("call BlockUI SaveFile");
-        Assert.Equal("保存成功", Text("PopTips/Text"));
+        Assert.Equal("Brick 2x4 (3001)", TestScene.Text("StatusBar/Information"));
+        TestScene.Answer(data + "/a.gor", "call BlockUI SaveFile");
+        Assert.Equal("保存成功", TestScene.Text("PopTips/Text"));
         TestScene.Do("wait 2");
         Assert.False(Program.Find("PopTips").activeSelf);
     }
@@ -184,25 +176,27 @@ public class ViewAndSettingsTests
     public void J29_Sounds_OnAndOff()
     {
         TestScene.Build(TestScene.Build()); // the second start reads Sound=On from the INI
-        AudioSource.Played.Clear();
-        TestScene.Do("click PaintTool", "click SelectionTool");
-        TestScene.Do(Brick);
-        Assert.Equal(new[] { "SwitchTool", "SwitchTool", "Drop" }, AudioSource.Played);
+        // the clips played for two tool switches and a dropped brick
+        List<string> Played()
+        {
+            AudioSource.Played.Clear();
+            TestScene.Do("click PaintTool", "click SelectionTool");
+            TestScene.Place("3001", Vector3.zero);
+            return AudioSource.Played;
+        }
+        Assert.Equal(new[] { "SwitchTool", "SwitchTool", "Drop" }, Played());
         TestScene.Do("call BlockUI ShowSettingUI", "click SoundBtn");
-        AudioSource.Played.Clear();
-        TestScene.Do("click PaintTool", "click SelectionTool");
-        TestScene.Do(Brick);
-        Assert.Empty(AudioSource.Played);
+        Assert.Empty(Played());
     }
 
     [Fact]
     public void J30_PartTags()
     {
         string data = TestScene.Build();
-        TestScene.Do(Brick);
+        TestScene.Place("3001", Vector3.zero);
         Assert.True(Program.Find("TagEditorBtn").activeSelf);
         TestScene.Do("click TagEditorBtn", "type TagInput wall red", "click SaveTagBtn");
-        Assert.Equal("Level：wall red", Text("TagEditorBtn/Text"));
+        Assert.Equal("Level：wall red", TestScene.Text("TagEditorBtn/Text"));
         Assert.Contains("<Tag>wall red</Tag>", File.ReadAllText(data + "/StreamingAssets/BlockTags.xml"));
         TestScene.Do("type SearchInput red");
         Assert.Equal("3001", Shown());
@@ -236,6 +230,6 @@ public class ViewAndSettingsTests
     {
         TestScene.Build();
         TestScene.Do("call DebugTool BuildTestScene");
-        Assert.Equal("8", Text("DebugText"));
+        Assert.Equal("8", TestScene.Text("DebugText"));
     }
 }
