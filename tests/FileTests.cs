@@ -60,6 +60,8 @@ public class FileTests
         TestScene.Do(Model);
         string model = Bricks();
         TestScene.SaveAs(a);
+        TestScene.Answer(data + "/nothere.gor", "call BlockUI LoadFile"); // no such file: the dialog cancels, the model stays
+        Assert.Equal(model, Bricks());
         TestScene.Answer(a, "call BlockUI NewFile", "call BlockUI LoadFile");
         Assert.Equal(model, Bricks());
 
