@@ -19,13 +19,19 @@ public class FileTests
         return string.Join(";", Creator.Instance.Blocks.Values.OrderBy(b => b.InstanceID).Select(b => b.Ref.ID + " " + b.MaterialId + " " + b.transform.position + " " + b.transform.rotation));
     }
 
+    // unsaved changes: OK to the question saves them first; a cancelled save dialog keeps the model
     [Fact]
     public void J13_NewFile()
     {
-        TestScene.Build();
+        string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
-        TestScene.Do("call BlockUI NewFile", "key LeftControl+Z");
+        string model = Bricks();
+        TestScene.Answer("", "call BlockUI NewFile");
+        Assert.Equal(model, Bricks());
+        TestScene.Answer(a, "call BlockUI NewFile", "key LeftControl+Z");
         Assert.Empty(Creator.Instance.Blocks);
+        TestScene.Answer(a, "call BlockUI LoadFile");
+        Assert.Equal(model, Bricks());
     }
 
     [Fact]
@@ -63,6 +69,10 @@ public class FileTests
         TestScene.Answer(data + "/nothere.gor", "call BlockUI LoadFile"); // no such file: the dialog cancels, the model stays
         Assert.Equal(model, Bricks());
         TestScene.Answer(a, "call BlockUI NewFile", "call BlockUI LoadFile");
+        Assert.Equal(model, Bricks());
+        TestScene.Do("click 3001", "mouse 400 300", "down", "up");
+        model = Bricks();
+        TestScene.Answer(a, "call BlockUI LoadFile"); // OK to the question saves the added brick to a first
         Assert.Equal(model, Bricks());
 
         TestScene.Build(data); // next start: the recent file with its thumbnail

@@ -22,6 +22,13 @@ public class Command
             // Cancel creating new file
             return;
         }
+        if (global::Creator.Instance.Document.HaveUnsaveChange)
+        {
+            // OK: save first; a cancelled save keeps the document
+            CmdSaveFile();
+            if (global::Creator.Instance.Document.HaveUnsaveChange)
+                return;
+        }
         
         if (Creator.IsCurrentState<MoveState>())
             Creator.CurrentState<MoveState>().Cancel();
@@ -207,8 +214,15 @@ public class Command
         if (global::Creator.Instance.Document.HaveUnsaveChange &&
             WinAPI.MessageBox("是否保存当前文件", "提示", MessageBoxType.MB_OKCANCEL) == MessageBoxResult.IDCANCEL)
         {
-            // Cancel creating new file
+            // Cancel loading a file
             return;
+        }
+        if (global::Creator.Instance.Document.HaveUnsaveChange)
+        {
+            // OK: save first; a cancelled save keeps the document
+            CmdSaveFile();
+            if (global::Creator.Instance.Document.HaveUnsaveChange)
+                return;
         }
 
         LoadFilePopup();
