@@ -112,6 +112,11 @@ public class HingeAndSimulationTests
         Assert.True(Creator.Instance.IsCurrentState<SelectState>());
         Assert.True(brick.gameObject.activeSelf && top.gameObject.activeSelf);
         Assert.Empty(Object.FindObjectsOfType<Rigidbody>());
+
+        // Esc while the drag is still held keeps the handle; the next simulation drags again
+        TestScene.Do("key LeftControl+Slash", TestScene.MouseAt(grab), "down", "key Escape", "up");
+        Assert.True(Creator.Instance.Handler != null && Creator.Instance.Handler.transform.parent == null);
+        TestScene.Do("key LeftControl+Slash", TestScene.MouseAt(grab), "down", TestScene.MouseAt(grab + Vector3.up), "up", "key Escape");
         Assert.Empty(Debug.Errors);
     }
 

@@ -64,6 +64,17 @@ public class SimulateState : State
 
     public override void Exit()
     {
+        // A drag still held lets go of the shared handle as a mouse-up does, so it is not
+        // destroyed with the clone it hangs on.
+        if (mSimulateHandler != null)
+        {
+            mSimulateHandler.transform.parent = null;
+            mSimulateHandler.SetActive(false);
+        }
+        mSimulateMouseDown = false;
+        mSimulateBlock = null;
+        mSimulateHandler = null;
+
         foreach (var block in SimulateBlocks_.Values)
         {
             // Destroying each clone also removes its joints and rigidbody, so nothing is left over
