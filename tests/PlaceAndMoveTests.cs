@@ -126,5 +126,14 @@ public class PlaceAndMoveTests
         Assert.True(C.IsCurrentState<MoveState>());
         TestScene.Do(TestScene.MouseAt(new Vector3(8f, 0f, 8f)), "down", "up");
         Assert.True(C.IsCurrentState<SelectState>());
+
+        // a brick moved about over a: each pose is kept once
+        TestScene.Do("click 3004");
+        List<Pose> poses = (List<Pose>)typeof(MoveState).GetField("mPoseList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(C.GetState<MoveState>());
+        for (int i = 0; i < 8; i++)
+        {
+            TestScene.Do(TestScene.MouseAt(TestScene.Top(a) + new Vector3(0.3f * i - 1.2f, 0, 0.1f * i)));
+        }
+        Assert.Equal(poses.Count, poses.Select(p => p.Position).Distinct().Count());
     }
 }

@@ -540,6 +540,8 @@ public class MoveState : State
         mConnectionCheckComfortaCount = 0;
         float startTime = Time.realtimeSinceStartup;
 
+        // 上次按分数排序过，GetPose/AddPose 的二分查找要按位置排序
+        mPoseList.Sort();
         foreach(Pose pose in mPoseList)
         {
             pose.CurrentValue = -100f;
