@@ -21,7 +21,7 @@ public class HingeAndSimulationTests
     {
         TestScene.Build();
         BlockInstance round = TestScene.Place("4073", TestScene.Top(TestScene.Place("3001", Vector3.zero)));
-        BlockInstance top = TestScene.Place("3004", TestScene.Top(round));
+        BlockInstance top = TestScene.Place("3004", TestScene.Top(round)), lone = TestScene.Place("3004", new Vector3(6, 0, 6));
         Vector3 stud = round.transform.TransformPoint(new Vector3(0.4f, 0.32f, 0.4f)), corner = top.transform.position;
         TestScene.Do("click HingeTool", TestScene.MouseAt(TestScene.Top(top)), "down", "up");
         Assert.True(Creator.Instance.IsCurrentState<RotateState>());
@@ -30,6 +30,13 @@ public class HingeAndSimulationTests
         Assert.Equal(90, top.transform.eulerAngles.y, 1);
         Assert.Equal(0, Vector3.Distance(stud + Quaternion.Euler(0, 90, 0) * (corner - stud), top.transform.position), 3);
         TestScene.Do("key LeftControl+Z");
+        Assert.Equal(corner, top.transform.position);
+
+        // a click on a brick with nothing to turn about takes the handle away; a drag there turns nothing
+        TestScene.Do(TestScene.MouseAt(TestScene.Top(top)), "down", "up");
+        Vector3 handle = GameObject.Find("HingeController").transform.position;
+        TestScene.Do(TestScene.MouseAt(TestScene.Top(lone)), "down", "up", TestScene.MouseAt(handle), "down", TestScene.MouseAt(handle + Vector3.right), "up");
+        Assert.Null(GameObject.Find("HingeController"));
         Assert.Equal(corner, top.transform.position);
         Assert.Empty(Debug.Errors);
     }

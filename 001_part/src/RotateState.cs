@@ -172,6 +172,9 @@ public class RotateState : State {
 					foreach (BlockInstance i in RotateBlocks) {
 						Creator.Select (i);
 					}
+				} else {
+					// 没有可转动的连接：上一块的手柄不再有效
+					HingeTool.Instance.DestoryHingeController ();
 				}
 			}
 		}
