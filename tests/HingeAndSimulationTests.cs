@@ -93,7 +93,9 @@ public class HingeAndSimulationTests
         Assert.Equal(4, joints.Length);
         Assert.Equal(200, Assert.IsType<FixedJoint>(Between("3001", "3004")).breakForce);
         Assert.Equal(100, Assert.IsType<FixedJoint>(Between("3001", "4073")).breakForce);
-        Assert.IsType<HingeJoint>(Between("60483", "3705"));
+        HingeJoint axle = Assert.IsType<HingeJoint>(Between("60483", "3705"));
+        // both ends of the axle's hinge name one point, so the joint keeps the bricks where they stand
+        Assert.Equal(0, Vector3.Distance(axle.transform.TransformPoint(axle.anchor), axle.connectedBody.transform.TransformPoint(axle.connectedAnchor)), 3);
         Assert.IsType<HingeJoint>(Between("3937", "3938"));
     }
 

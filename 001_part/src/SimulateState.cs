@@ -237,9 +237,9 @@ public class SimulateState : State
                         // Configure constraints
                         hinge.anchor = sp.transform.worldToLocalMatrix.MultiplyPoint(edge.Position);
                         hinge.axis = sp.transform.worldToLocalMatrix.MultiplyVector(h1.transform.up);
-                        // The connected anchor is not derived here, so Unity keeps its own value
-                        // instead of matching the anchor point on the other body.
+                        // The connected anchor is the same point in the other body's frame.
                         hinge.autoConfigureConnectedAnchor = false;
+                        hinge.connectedAnchor = hinge.connectedBody.transform.worldToLocalMatrix.MultiplyPoint(edge.Position);
                         hinge.enableCollision = true;
                         hinge.enablePreprocessing = false;
                         hinge.breakForce = 200;

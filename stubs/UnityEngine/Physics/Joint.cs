@@ -10,6 +10,7 @@ namespace UnityEngine
         public float breakForce { get; set; } = float.PositiveInfinity;
         public float breakTorque { get; set; } = float.PositiveInfinity;
         public Vector3 anchor { get; set; }
+        public Vector3 connectedAnchor { get; set; }
         public Vector3 axis { get; set; } = Vector3.right;
     }
 }
