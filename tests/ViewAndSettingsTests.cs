@@ -214,15 +214,18 @@ public class ViewAndSettingsTests
     public void J32_ArrowNote_DragEnds()
     {
         TestScene.Build();
+        Program.Find("ArrowPanel").transform.position = new Vector3(640, 360, 0); // a panel in the middle of the screen
         TestScene.Do("call BlockUI ShowUIwindow ArrowPanel", "mouse 100 100");
         Arrow arrow = Program.Find("Arrow").GetComponent<Arrow>();
         Vectrosity.VectorLine line = (Vectrosity.VectorLine)typeof(Arrow).GetField("line", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(arrow);
+        // the ends stand on the screen where the line starts and ends (viewport 0.1, 0.15 and 0.9, 0.4)
         Vector3 front = arrow.FrontAnchorPoint.transform.position, end = arrow.EndAnchorPoint.transform.position;
+        Assert.True((front - new Vector3(128, 108, 0)).magnitude < 0.01f && (end - new Vector3(1152, 288, 0)).magnitude < 0.01f);
         TestScene.Do("click AnchorPoint(Clone)", "down", "mouse 150 120", "up", "click AnchorPoint(Clone)#2", "down", "mouse 130 100", "up");
         Assert.Equal(front + new Vector3(50, 20, 0), arrow.FrontAnchorPoint.transform.position);
         Assert.Equal(end + new Vector3(-20, -20, 0), arrow.EndAnchorPoint.transform.position);
-        Assert.True(((Vector2)arrow.FrontAnchorPoint.transform.position - line.points2[0]).magnitude < 0.01f);
-        Assert.True(((Vector2)arrow.EndAnchorPoint.transform.position - line.points2[line.points2.Count - 1]).magnitude < 0.01f);
+        Assert.True((new Vector2(178f / 1280, 128f / 720) - line.points2[0]).magnitude < 0.001f);
+        Assert.True((new Vector2(1132f / 1280, 268f / 720) - line.points2[line.points2.Count - 1]).magnitude < 0.001f);
     }
 
     [Fact]

@@ -36,7 +36,9 @@ public class Arrow : MonoBehaviour
     //更新箭头
     public void UpdateArrow()
     {
-        line.MakeSpline(new Vector2[] { FrontAnchorPoint.transform.position, EndAnchorPoint.transform.position });
+        //线用视口坐标（0..1），控制点在屏幕像素
+        Vector3 front = FrontAnchorPoint.transform.position, end = EndAnchorPoint.transform.position;
+        line.MakeSpline(new Vector2[] { new Vector2(front.x / Screen.width, front.y / Screen.height), new Vector2(end.x / Screen.width, end.y / Screen.height) });
         line.Draw();
     }
 
@@ -44,16 +46,16 @@ public class Arrow : MonoBehaviour
     void AddControlObjects()
     {
         Vector2 localPosition;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.transform.parent as RectTransform, line.points2[0], Camera.main, out localPosition);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.transform.parent as RectTransform, new Vector2(line.points2[0].x * Screen.width, line.points2[0].y * Screen.height), Camera.main, out localPosition);
         FrontAnchorPoint = UnityEngine.Object.Instantiate<GameObject>(AnchorPoint, localPosition, Quaternion.identity);
         FrontAnchorPoint.GetComponent<LinePointControl>().Arrow = this;
-        FrontAnchorPoint.transform.SetParent(this.transform.parent);
+        FrontAnchorPoint.transform.SetParent(this.transform.parent, false);
         FrontAnchorPoint.GetComponent<DragUI>().Init();
 
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.transform.parent as RectTransform, line.points2[1], Camera.main, out localPosition);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.transform.parent as RectTransform, new Vector2(line.points2[1].x * Screen.width, line.points2[1].y * Screen.height), Camera.main, out localPosition);
         EndAnchorPoint = UnityEngine.Object.Instantiate<GameObject>(AnchorPoint, localPosition, Quaternion.identity);
         EndAnchorPoint.GetComponent<LinePointControl>().Arrow = this;
-        EndAnchorPoint.transform.SetParent(this.transform.parent);
+        EndAnchorPoint.transform.SetParent(this.transform.parent, false);
         EndAnchorPoint.GetComponent<DragUI>().Init();
     }
 }
