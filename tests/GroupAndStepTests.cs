@@ -108,6 +108,9 @@ public class GroupAndStepTests
         // thumbnails: each step's image is its render texture; the last one made (step 2) holds step 2's parts
         Assert.All(GuideUI.Instance.StepUIs.Values, s => Assert.Same(s.Rendertexture, s.Img.texture));
         Assert.Equal("3004", Assert.Single(TestScene.Preview()).Ref.ID);
+        BlockShow show = GameObject.Find("BlockShowCamera").GetComponent<BlockShow>();
+        Vector3 pose = Quaternion.Euler(35, 35, 0) * new Vector3(0, 0, -show.Distance) + show.Targer.position;
+        Assert.True(Vector3.Distance(pose, show.transform.position) < 0.01f); // the thumbnail camera at its place about the parts
 
         // steps made again from the model
         TestScene.Do("click InitStepsBtn");

@@ -158,7 +158,8 @@ public class BlockShow : MonoBehaviour
         Vector3 targetoff = new Vector3(0, 0, -Distance);
         Vector3 position = rotation * targetoff + Targer.position;
 
-        if (NeedDamping)
+        //只有 LateUpdate 在转动时才接着插值，否则一次到位
+        if (NeedDamping && roate)
         {
             transform.rotation = Quaternion.Lerp(transform.rotation, rotation, Time.deltaTime * Damping);
             transform.position = Vector3.Lerp(transform.position, position, Time.deltaTime * Damping);
