@@ -175,7 +175,7 @@ public class BlocksView : MonoBehaviour
 
     public void Screenshot()
     {
-        GameObject go = Resources.Load("Screenshot") as GameObject;
+        GameObject go = Instantiate(Resources.Load("Screenshot") as GameObject);
         var camHandle = go.GetComponent<Camera>();
         camHandle.rect = Camera.main.rect;
         camHandle.Render();
@@ -186,6 +186,7 @@ public class BlocksView : MonoBehaviour
         virtualPhoto.Apply();
         RenderTexture.active = null; //can help avoid errors
         byte[] bytes = virtualPhoto.EncodeToPNG();
+        Destroy(go);
     }
 
     public void SwitchingMode()
