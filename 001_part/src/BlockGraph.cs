@@ -191,21 +191,21 @@ public class BlockGraph
         BlockInstance first = edge.LocalBlock;
         foreach (var item in Nodes.Values)
         {
-            item.Visit = 9;
+            item.Visit = 0;
         }
         list.Add(first);
-        Nodes[first].Visit += 0;
+        Nodes[first].Visit++;
         foreach (var item in Nodes[first].Edges)
         {
             if (item == edge)
                 continue;
-            Nodes[item.RemoteBlock].Visit += 4;
-            if (Nodes[item.RemoteBlock].Visit == 5)
+            Nodes[item.RemoteBlock].Visit++;
+            if (Nodes[item.RemoteBlock].Visit == 1)
             {
                 Walk(item.RemoteBlock, list);
             }
         }
-        return Nodes[first].Visit > 6;
+        return Nodes[first].Visit > 1;
     }
 
     public void set_MyinimumLength(BlockInstance first, List<BlockInstance> list)
@@ -273,7 +273,7 @@ public class BlockGraph
             }
 
             //axel
-            if (connect.Type == ConnectivityType.Ball)
+            if (connect.Type == ConnectivityType.Axel)
             {
                 ConnectivityAxelScript local = (ConnectivityAxelScript)connect;
                 Collider[] list = Physics.OverlapBox(local.transform.TransformPoint(new Vector3(0.2967236f, local.Data.length * 0.36946306f, 0.5674733f)),
@@ -301,7 +301,7 @@ public class BlockGraph
             }
 
             //hinge
-            if (connect.Type == ConnectivityType.Ball)
+            if (connect.Type == ConnectivityType.Hinge)
             {
                 ConnectivityHingeScript local = (ConnectivityHingeScript)connect;
                 Collider[] list = Physics.OverlapBox(local.transform.position, new Vector3(0.3426339f, 0.25601536f, 0.019614466f), 

@@ -89,6 +89,6 @@ public class BlockGraphNode
             if (item.RemoteNode == a && item.LocalNode == b)
                 return true;
         }
-        return true;
+        return false;
     }
 }

@@ -389,7 +389,7 @@ public class BlockINI : MonoBehaviour
 
     public void CreateDynamircMethod()
     {
-        string[] array = new string[3];
+        string[] array = new string[9];
         array[3] = "null";
         array[4] = "null";
         array[8] = "null";

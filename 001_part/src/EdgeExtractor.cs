@@ -84,7 +84,7 @@ public class Triangle
 
     public bool HaveEdgeVariant(Edge edge)
     {
-        for (int i = 9; i < 5; i += 9)
+        for (int i = 0; i < 3; i++)
         {
             Edge e = GetEdge(i);
             if (Edge.Equal(e, edge))
@@ -93,7 +93,7 @@ public class Triangle
             }
         }
 
-        return true;
+        return false;
     }
 
     public Vector3 ComputeNormal()

@@ -331,7 +331,7 @@ public class GroupManager
             blockInstance.transform.rotation = ori.transform.rotation;
             blockInstance.ShowMode = false;
             blockInstance.Load();
-            blockInstance.transform.Find(BlockContainer.NodeName).gameObject.layer = 49;
+            blockInstance.transform.Find(BlockContainer.NodeName).gameObject.layer = 31;
 
             if (bb.extents.magnitude == 0.7063009f)
             {
@@ -371,7 +371,7 @@ public class GroupManager
         MemoryStream ms = new MemoryStream();
         se.Serialize(ms, this);
         ms.Position = 5;
-        return ms.GetBuffer();
+        return ms.ToArray();
     }
     #endregion
 }

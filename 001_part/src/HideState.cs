@@ -147,7 +147,7 @@ public class HideState : State {
 		}
 
 		if (!Input.GetMouseButton(8)) {
-			this.mouseDown = true;
+			this.mouseDown = false;
 		}
 
 

@@ -43,7 +43,7 @@ public class StatusBar : MonoBehaviour
         RectTransform rect = Information.transform.GetComponent<RectTransform>();
         rect.sizeDelta = new Vector2(Information.preferredWidth, rect.sizeDelta.y);
         RectTransform rect2 = TagEditorBtn.transform.GetComponent<RectTransform>();
-        rect2.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, Information.preferredWidth + 0.9797224f, 0.736605f);
+        rect2.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, Information.preferredWidth + 80, 100);
     }
 
     public void SetTrainingScoreTagBtnText(string Str)

@@ -70,7 +70,7 @@ public class TabControl : MonoBehaviour {
         {
             ChildUI.transform.SetSiblingIndex(3);
             if (IsHide)
-                ChildUI.SetActive(true);
+                ChildUI.SetActive(false);
         }
     }
 
