@@ -112,9 +112,12 @@ public class GroupAndStepTests
         Vector3 pose = Quaternion.Euler(35, 35, 0) * new Vector3(0, 0, -show.Distance) + show.Targer.position;
         Assert.True(Vector3.Distance(pose, show.transform.position) < 0.01f); // the thumbnail camera at its place about the parts
 
-        // steps made again from the model
+        // steps made again from the model; a brick deleted, the step shows and previews the others
         TestScene.Do("click InitStepsBtn");
         Assert.Equal("1,2,3", Steps());
+        Click(2);
+        TestScene.Do("key Delete", "click AddStepBtn", "call StepUITemp(Clone)#2 AddParts", "wait 2", "click StepUITemp(Clone)#1");
+        Assert.Equal(new[] { 1, 3 }, Shown());
         Assert.Empty(Debug.Errors);
     }
 

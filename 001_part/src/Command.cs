@@ -666,7 +666,8 @@ public class Command
 
         foreach (int i in list)
         {
-            Creator.Blocks[i].Visible = true;
+            if (Creator.Blocks.ContainsKey(i)) // a deleted part stays in its step
+                Creator.Blocks[i].Visible = true;
         }
     }
 
@@ -702,7 +703,8 @@ public class Command
         
         foreach (var blockId in list)
         {
-            BlockInstance block = global::Creator.Instance.Blocks[blockId];
+            BlockInstance block;
+            global::Creator.Instance.Blocks.TryGetValue(blockId, out block);
             if (block == null) continue;
             
             BlockInstance blockIns = BlockInstanceManager.Create(block.Ref.ID, block.MaterialId);
