@@ -84,19 +84,23 @@ public class HingeAndSimulationTests
     {
         TestScene.Build();
         Put("3001", 0, 0, 0); Put("3004", 1.6f, 0.96f, 0); Put("4073", 0, 0.96f, 0);
-        Put("60483", 4, 0, 0); Put("3705", 4, -1.2f, 0);
+        Put("60483", 4, 0, 0); Put("3705", 4, -1.2f, 0); Put("3705", 4.8f, -1.2f, 0);
         Put("3937", 8, 0, 0); Put("3938", 8, 0.64f, 0);
         TestScene.Do("key LeftControl+Slash");
 
         Joint[] joints = Object.FindObjectsOfType<Joint>();
-        Joint Between(string a, string b) => joints.Single(j => new[] { j.gameObject.name, j.connectedBody.gameObject.name }.OrderBy(n => n).SequenceEqual(new[] { a, b }.OrderBy(n => n)));
-        Assert.Equal(4, joints.Length);
+        Joint Between(string a, string b, float x = 0) => joints.Single(j => new[] { j.gameObject.name, j.connectedBody.gameObject.name }.OrderBy(n => n).SequenceEqual(new[] { a, b }.OrderBy(n => n))
+            && (x == 0 || new[] { j.transform, j.connectedBody.transform }.Any(t => t.name == b && t.position.x == x)));
+        Assert.Equal(5, joints.Length);
         Assert.Equal(200, Assert.IsType<FixedJoint>(Between("3001", "3004")).breakForce);
         Assert.Equal(100, Assert.IsType<FixedJoint>(Between("3001", "4073")).breakForce);
-        HingeJoint axle = Assert.IsType<HingeJoint>(Between("60483", "3705"));
-        // both ends of the axle's hinge name one point, so the joint keeps the bricks where they stand
-        Assert.Equal(0, Vector3.Distance(axle.transform.TransformPoint(axle.anchor), axle.connectedBody.transform.TransformPoint(axle.connectedAnchor)), 3);
-        Assert.IsType<HingeJoint>(Between("3937", "3938"));
+        HingeJoint round = Assert.IsType<HingeJoint>(Between("60483", "3705", 4)), cross = Assert.IsType<HingeJoint>(Between("60483", "3705", 4.8f));
+        HingeJoint hinge = Assert.IsType<HingeJoint>(Between("3937", "3938"));
+        // an axle turns in a round hole and is held in a cross hole
+        Assert.False(round.useLimits);
+        Assert.True(cross.useLimits);
+        // both ends of each hinge name one point, so the joint keeps the bricks where they stand
+        Assert.All(new[] { round, hinge }, j => Assert.Equal(0, Vector3.Distance(j.transform.TransformPoint(j.anchor), j.connectedBody.transform.TransformPoint(j.connectedAnchor)), 3));
     }
 
     [Fact]

@@ -225,8 +225,8 @@ public class SimulateState : State
                         edge.LocalNode = h1;
                         edge.RemoteNode = h2;
                         edge.Rotatable = true;
-                        // A pair whose two axle types add up to 9 is marked non-rotatable on the
-                        // edge, but the hinge below is still created the same way.
+                        // A pair whose two axle types add up to 9 is non-rotatable: its hinge is
+                        // held by limits at 0 degrees.
                         if (h1.Data.type + h2.Data.type == 9) edge.Rotatable = false;
                         edge.Position = (h1.transform.position + h2.transform.position) * 0.5f;
                         edge.Axis = h1.transform.up;
@@ -240,6 +240,7 @@ public class SimulateState : State
                         // The connected anchor is the same point in the other body's frame.
                         hinge.autoConfigureConnectedAnchor = false;
                         hinge.connectedAnchor = hinge.connectedBody.transform.worldToLocalMatrix.MultiplyPoint(edge.Position);
+                        hinge.useLimits = !edge.Rotatable;
                         hinge.enableCollision = true;
                         hinge.enablePreprocessing = false;
                         hinge.breakForce = 200;
@@ -271,6 +272,7 @@ public class SimulateState : State
                         hinge.anchor = sp.transform.worldToLocalMatrix.MultiplyPoint(edge.Position);
                         hinge.axis = sp.transform.worldToLocalMatrix.MultiplyVector(l1.transform.up);
                         hinge.autoConfigureConnectedAnchor = false;
+                        hinge.connectedAnchor = hinge.connectedBody.transform.worldToLocalMatrix.MultiplyPoint(edge.Position);
                         hinge.enableCollision = true;
                         hinge.enablePreprocessing = false;
                         hinge.breakForce = 200;

@@ -3,5 +3,6 @@ namespace UnityEngine
 {
     public class HingeJoint : Joint
     {
+        public bool useLimits { get; set; } // limits keep Unity's default, 0 to 0 degrees
     }
 }
