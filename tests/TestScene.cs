@@ -33,9 +33,10 @@ public static class TestScene
         return to;
     }
 
-    public static string Build(string dataPath = null)
+    // the program started under the machine's culture (invariant unless a test names one)
+    public static string Build(string dataPath = null, string culture = "")
     {
-        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
         dataPath = dataPath ?? Copy();
         EngineLoop.Reset();
         foreach (Type t in new[] { typeof(Global), typeof(SoundController) })

@@ -45,11 +45,11 @@ public class ViewAndSettingsTests
         Assert.False(viewUI.activeSelf);
     }
 
-    // J19: each setting written to its INI key and read back on the next start; Sound=On starts with sound
+    // J19: each setting written to its INI key and read back on the next start (on a machine that writes 1,5); Sound=On starts with sound
     [Fact]
     public void J19_Settings_KeptInIni()
     {
-        string data = TestScene.Build(), ini = TestScene.Ini(data);
+        string data = TestScene.Build(null, "de-DE"), ini = TestScene.Ini(data);
         TestScene.Do("call BlockUI ShowSettingUI", "click SoundBtn", "click OutlineBtn", "click OutlineBtn", "type GraphicsSettings 2",
             "type WheelSpeedSlider 20", "type TranslationSpeedSlider 1.5", "click DefaultColorBtn", "click DefaultColors/Solid/23", "click Background3");
         Assert.False(SoundController.IsSound);
@@ -58,7 +58,7 @@ public class ViewAndSettingsTests
         string[] keys = { "Sound=Off", "Outline=Off", "Quality=2", "nWheelSpeed=20", "bTranslationSpeed=1.5", "Type=23", "color=FFFFFFFF" };
         Assert.All(keys, k => Assert.Contains(k, File.ReadAllLines(ini)));
 
-        TestScene.Build(data);
+        TestScene.Build(data, "de-DE");
         ModelCamera mc = Camera.main.GetComponent<ModelCamera>();
         Assert.Equal(new object[] { false, true, 20f, 1.5f, 2, true, "23", Color.white },
             new object[] { SoundController.IsSound, TestScene.IsOn("SoundBtn"), mc.WheelSpeed, mc.TranslationSpeed,

@@ -76,13 +76,13 @@ public class BlockINI : MonoBehaviour
             string sTranslationSpeed = m_Ini.GetString("Main", "bTranslationSpeed", "0.7");
 
             float nWheelSpeed;
-            if (float.TryParse(sWheelSpeed, out nWheelSpeed))
+            if (float.TryParse(sWheelSpeed, NumberStyles.Float, CultureInfo.InvariantCulture, out nWheelSpeed))
             {
                 settings.SetWheelSpeed(nWheelSpeed);
             }
 
             float nTranslationSpeed;
-            if (float.TryParse(sTranslationSpeed, out nTranslationSpeed))
+            if (float.TryParse(sTranslationSpeed, NumberStyles.Float, CultureInfo.InvariantCulture, out nTranslationSpeed))
             {
                 settings.SetTranslationSpeed(nTranslationSpeed);
             }
@@ -289,13 +289,13 @@ public class BlockINI : MonoBehaviour
             string sTranslationSpeed = m_Ini.GetString("Main", "bTranslationSpeed", "0.7");
 
             float nWheelSpeed;
-            if (float.TryParse(sWheelSpeed, out nWheelSpeed))
+            if (float.TryParse(sWheelSpeed, NumberStyles.Float, CultureInfo.InvariantCulture, out nWheelSpeed))
             {
                 settings.SetWheelSpeed(nWheelSpeed);
             }
 
             float nTranslationSpeed;
-            if (float.TryParse(sTranslationSpeed, out nTranslationSpeed))
+            if (float.TryParse(sTranslationSpeed, NumberStyles.Float, CultureInfo.InvariantCulture, out nTranslationSpeed))
             {
                 settings.SetTranslationSpeed(nTranslationSpeed);
             }

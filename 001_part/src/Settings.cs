@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,12 +47,12 @@ public class Settings : MonoBehaviour
         WheelSpeedSlider.onValueChanged.AddListener(speed =>
         {
             SetWheelSpeed(speed);
-            BlockINI.Instance.SetValue("Main", "nWheelSpeed", speed.ToString());
+            BlockINI.Instance.SetValue("Main", "nWheelSpeed", speed.ToString(CultureInfo.InvariantCulture));
         });
         TranslationSpeedSlider.onValueChanged.AddListener(speed =>
         {
             SetTranslationSpeed(speed);
-            BlockINI.Instance.SetValue("Main", "bTranslationSpeed", speed.ToString());
+            BlockINI.Instance.SetValue("Main", "bTranslationSpeed", speed.ToString(CultureInfo.InvariantCulture));
         });
     }
 
