@@ -34,7 +34,7 @@ public partial class BlockUI : MonoBehaviour
     [SerializeField]
     private ScrollRect templateScrollrect;
     [SerializeField]
-    private Dictionary<int, PartsTyep> allParts;
+    private Dictionary<int, PartsTyep> allParts = new Dictionary<int, PartsTyep>();
     [SerializeField]
     private Texture loading;
 
@@ -339,8 +339,8 @@ public partial class BlockUI : MonoBehaviour
 
                 using (StreamWriter writer = new StreamWriter(Dir))
                 {
-                    XmlSerializer xml = new XmlSerializer(typeof(Dictionary<string, PartsTyep>));
-                    xml.Serialize(writer, allParts);
+                    XmlSerializer xml = new XmlSerializer(typeof(List<PartsTyep>)); // XmlSerializer takes no dictionary
+                    xml.Serialize(writer, allParts.Values.ToList());
                 }
             }
         }
@@ -351,8 +351,8 @@ public partial class BlockUI : MonoBehaviour
     {
         string Dir = Application.dataPath + StringConstants.PathName + Path;
 
-        XmlSerializer xml = new XmlSerializer(typeof(Dictionary<string, PartsTyep>));
-        Dictionary<string, PartsTyep> dic = xml.Deserialize(File.OpenRead(Dir)) as Dictionary<string, PartsTyep>;
+        XmlSerializer xml = new XmlSerializer(typeof(List<PartsTyep>));
+        List<PartsTyep> dic = xml.Deserialize(File.OpenRead(Dir)) as List<PartsTyep>;
         return true;
     }
 
