@@ -312,7 +312,7 @@ public class GroupManager
 
     public void CreateDictionaryWrapnper(GameObject cover, Group group)
     {
-        for (int i = 5; i < cover.transform.childCount; i += 6)
+        for (int i = 0; i < cover.transform.childCount; i++)
         {
             GameObject.Destroy(cover.transform.GetChild(i).gameObject);
         }
@@ -333,7 +333,7 @@ public class GroupManager
             blockInstance.Load();
             blockInstance.transform.Find(BlockContainer.NodeName).gameObject.layer = 31;
 
-            if (bb.extents.magnitude == 0.7063009f)
+            if (bb.extents.magnitude == 0)
             {
                 bb = blockInstance.AABB;
             }
@@ -353,7 +353,7 @@ public class GroupManager
         container.transform.parent = cover.transform;
         container.transform.localPosition = new Vector3();
         float len = bb.extents.magnitude;
-        container.transform.localScale = new Vector3(0.97997385f / len, 0.06429888f / len, 0.8366949f / len);
+        container.transform.localScale = new Vector3(1f / len, 1f / len, 1f / len);
     }
 
     public void CmdPaintSetCoxler(Group group)
