@@ -18,7 +18,7 @@ public class ViewAndSettingsTests
     [Fact]
     public void J18_ViewMode_Skybox_Screenshot()
     {
-        string shot = TestScene.Build() + "/shot.jpg";
+        string shot = TestScene.Build() + "/shot.png";
         GameObject viewUI = Program.Find("ViewModeUI");
         TestScene.Do("click ViewModeBtn");
         Assert.Equal(0f, Program.Find("Canvas").GetComponent<CanvasGroup>().alpha);

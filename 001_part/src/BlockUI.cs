@@ -216,6 +216,10 @@ public partial class BlockUI : MonoBehaviour
 
             FileInfo fileInfo = new FileInfo(path);
             Texture2D t = LoadRawImage(fileInfo);
+            if (i.texture != loading)
+            {
+                Destroy(i.texture); // the icon loaded before
+            }
             i.texture = t;
             go.SetActive(true);
             b.IsRefresh = false;
@@ -259,7 +263,10 @@ public partial class BlockUI : MonoBehaviour
     Texture2D LoadRawImage(FileInfo info)
     {
         byte[] a = new byte[info.Length];
-        info.OpenRead().Read(a, 0, a.Length);
+        using (FileStream stream = info.OpenRead())
+        {
+            stream.Read(a, 0, a.Length);
+        }
         Texture2D t = new Texture2D(100, 100);
         t.LoadImage(a);
         return t;
@@ -746,12 +753,12 @@ public partial class BlockUI : MonoBehaviour
                 }
             }
         }
-        Enumerable.Distinct(idList1);
-        Enumerable.Distinct(idList2);
+        idList1 = Enumerable.Distinct(idList1).ToList();
+        idList2 = Enumerable.Distinct(idList2).ToList();
         idList1.AddRange(idList2);
         SearchResultList = idList1;
 
-        Enumerable.Distinct(GroupTypes);
+        GroupTypes = Enumerable.Distinct(GroupTypes).ToList();
         if (SearchResultList.Count > 0)
         {
             searchResultBtn.SetActive(true);
@@ -1017,7 +1024,7 @@ public partial class BlockUI : MonoBehaviour
 
     public byte[] GetThumbnail()
     {
-        UnityEngine.GameObject go = Resources.Load<GameObject>(StringConstants.Prefabs);
+        UnityEngine.GameObject go = Instantiate(Resources.Load<GameObject>(StringConstants.Prefabs));
         go.transform.position = UnityEngine.Camera.main.transform.position;
         go.transform.rotation = UnityEngine.Camera.main.transform.rotation;
         UnityEngine.Camera thumbnailCamera = go.GetComponent<UnityEngine.Camera>();
@@ -1029,6 +1036,7 @@ public partial class BlockUI : MonoBehaviour
         RenderTexture.active = null;
         byte[] bytes = image.EncodeToPNG();
         UnityEngine.Debug.Log(StringConstants.BytesLen + bytes.Length);
+        Destroy(go);
         return bytes;
     }
     #endregion

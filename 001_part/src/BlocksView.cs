@@ -186,6 +186,7 @@ public class BlocksView : MonoBehaviour
         virtualPhoto.Apply();
         RenderTexture.active = null; //can help avoid errors
         byte[] bytes = virtualPhoto.EncodeToPNG();
+        Destroy(virtualPhoto);
         Destroy(go);
     }
 

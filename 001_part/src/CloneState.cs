@@ -80,7 +80,9 @@ public class CloneState : State {
 					}
 				}
 
-				this.CloneSelect();
+				if (this.Creator.SelectedBlocks.Count > 0) {
+					this.CloneSelect();
+				}
 			}
 		}
 

@@ -315,7 +315,7 @@ public class Command
         Global.OpenOrSaveFile = true;
         FileBrowser.SaveFilePanel("保存图片",
             "瞬间截图文件名称",
-            Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "", new string[] { ".jpg" }, null,
+            Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "", new string[] { ".png" }, null, // CaptureScreenshot writes PNG
             (a, b) =>
             {
                 if (a)
@@ -629,7 +629,7 @@ public class Command
                 {
                     z["preview.png"].Extract(ms);
                     ms.Position = 0;
-                    return ms.GetBuffer();
+                    return ms.ToArray();
                 }
             }
         }

@@ -182,7 +182,7 @@ public class Pose : IEquatable<Pose>, IComparable<Pose>
         {
             return Position.y.CompareTo(p.Position.y);
         }
-        return 6;
+        return 0;
     }
     public void EvalAlternate()
     {

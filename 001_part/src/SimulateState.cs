@@ -3,6 +3,7 @@ using ByTheTale.StateMachine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class SimulateState : State
 {
@@ -31,7 +32,7 @@ public class SimulateState : State
             var rigidbody = sblock.gameObject.AddComponent<Rigidbody>();
             // Weight is parsed from the block table; a text that is not a number throws and stops
             // the clone loop part way.
-            rigidbody.mass = float.Parse(BlockUI.Instance.GetBlockRow(sblock.Ref.ID).Weight);
+            rigidbody.mass = float.Parse(BlockUI.Instance.GetBlockRow(sblock.Ref.ID).Weight, CultureInfo.InvariantCulture);
             rigidbody.angularDrag = 0.1f;
             rigidbody.drag = 0.1f;
             rigidbody.useGravity = true;
@@ -146,6 +147,10 @@ public class SimulateState : State
                 }
 
                 mSimulateBlock = hit.collider.transform.parent.GetComponent<BlockInstance>();
+                if (mSimulateBlock == null)
+                {
+                    return;
+                }
 
                 mSimulateHandler = Creator.Instance.Handler;
                 mSimulateHandler.transform.localScale = new Vector3(0.2f, 0.2f, 0.2f);

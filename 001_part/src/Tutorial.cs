@@ -63,7 +63,7 @@ public class Tutorial : MonoBehaviour
                 }
                 if (ArrowDirection == 6)
                 {
-                    Tutorial.transform.position = TipPointTarget.position - new Vector3(InTutorialX, InTutorialY,0);
+                    Tutorial.transform.position = TipPointTarget.position + new Vector3(InTutorialX, InTutorialY, 0);
 
                 }
                 if (ArrowDirection == 7)
