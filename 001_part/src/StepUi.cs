@@ -55,6 +55,15 @@ public class StepUI : MonoBehaviour
         trigger.triggers.Add(pointerUp);
     }
 
+    //标签页销毁时一并销毁它的缩略图
+    void OnDestroy()
+    {
+        if (Rendertexture != null)
+        {
+            Destroy(Rendertexture);
+        }
+    }
+
     void SelectStep(bool active)
     {
         if (active == true)
