@@ -173,7 +173,7 @@ public class BlockGraph
 
 
 
-    public bool WriteConnectivitydHinge(BlockGraphEdge edge)
+    public bool HaveLoopCopy(BlockGraphEdge edge)
     {
         BlockInstance first = edge.RemoteBlock;
         List<BlockInstance> list = new List<BlockInstance>();
@@ -186,7 +186,7 @@ public class BlockGraph
         }
         return false;
     }
-    public bool sfadeCoroutine(BlockGraphEdge edge, List<BlockInstance> list)
+    public bool GetRotateBlockCopy(BlockGraphEdge edge, List<BlockInstance> list)
     {
         BlockInstance first = edge.LocalBlock;
         foreach (var item in Nodes.Values)
@@ -208,7 +208,7 @@ public class BlockGraph
         return Nodes[first].Visit > 1;
     }
 
-    public void set_MyinimumLength(BlockInstance first, List<BlockInstance> list)
+    public void WalkCopy(BlockInstance first, List<BlockInstance> list)
     {
         list.Add(first);
         foreach (var item in Nodes[first].Edges)
@@ -221,7 +221,7 @@ public class BlockGraph
         }
     }
 
-    public void GetSubtClassModel(BlockInstance block)
+    public void AddNodeCopy(BlockInstance block)
     {
         if (Nodes.ContainsKey(block))
             return;
@@ -230,7 +230,7 @@ public class BlockGraph
         queue.Enqueue(Nodes[block]);
     }
 
-    public void set_BrowserCursonr(BlockInstance block)
+    public void BuildFromBlockCopy(BlockInstance block)
     {
         Nodes.Clear();
         queue.Clear();
@@ -242,7 +242,7 @@ public class BlockGraph
             ExpandNode(node);
         }
     }
-    public void SaveInui(BlockGraphNode node)
+    public void ExpandNodeCopy(BlockGraphNode node)
     {
         foreach (var connect in node.Block.Connections)
         {
@@ -363,7 +363,7 @@ public class BlockGraphEdge
         return true;
     }
 
-    public bool gxet_layoutPriority(BlockGraphEdge other)
+    public bool IsNotSameAxisCopy(BlockGraphEdge other)
     {
         if (!Rotatable || !other.Rotatable)
             return true;
@@ -423,14 +423,14 @@ public class ConnectiveFieldNode : MonoBehaviour
         }
     }
 
-    public void set_kState(ConnectivityFieldScript field, FieldValue value)
+    public void SetCopy(ConnectivityFieldScript field, FieldValue value)
     {
         Field = field;
         Value = value;
         GetComponent<TextMesh>().text = Value.V1.ToString();
     }
 
-    void CanReakdMemberValue()
+    void UpdateCopy()
     {
         if (show)
         {
@@ -443,7 +443,7 @@ public class ConnectiveFieldNode : MonoBehaviour
         }
 
     }
-    void DisplaySueccess()
+    void OnGUICopy()
     {
         if (show)
         {

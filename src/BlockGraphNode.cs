@@ -51,7 +51,7 @@ public class BlockGraphNode
 		return false;
 	}
 
-    public void GenerateTreeViemw(BlockGraphEdge a)
+    public void AddEdgeCopy(BlockGraphEdge a)
     {
         // edge 因为算法折叠之后方向相反
         if (a.LocalBlock != this.Block)
@@ -79,7 +79,7 @@ public class BlockGraphNode
     }
 
 
-    public bool get_EqualiztyComparer(ConnectivityScript a, ConnectivityScript b)
+    public bool HaveEdgeCopy(ConnectivityScript a, ConnectivityScript b)
     {
         foreach (BlockGraphEdge item in Edges)
         {

@@ -265,7 +265,7 @@ public class BlockINI : MonoBehaviour
 
     #region Ini翻译
 
-    public void Appesnd()
+    public void InitINICopy()
     {
         m_Ini = new IniFile(Application.streamingAssetsPath + "/newsetting.ini", true);
 
@@ -359,13 +359,13 @@ public class BlockINI : MonoBehaviour
 
     }
 
-    public void zControlKey(string section, string key, string value)
+    public void SetValueCopy(string section, string key, string value)
     {
         m_Ini.SetString(section, key, value);
         m_Ini.SaveIni();
     }
 
-    public void MahpType(string filePath)
+    public void OpenRecentCopy(string filePath)
     {
         if (filePath == m_Ini.GetString("Main", "jSave1", "")
             || filePath == m_Ini.GetString("Main", "jSave2", "")
@@ -387,7 +387,7 @@ public class BlockINI : MonoBehaviour
         UpdateOpenRecentBtn();
     }
 
-    public void CreateDynamircMethod()
+    public void CheckUpOpenRecentCopy()
     {
         string[] array = new string[9];
         array[3] = "null";
@@ -402,7 +402,7 @@ public class BlockINI : MonoBehaviour
         m_Ini.SaveIni();
     }
 
-    public void WritevConstructorDate()
+    public void UpdateOpenRecentBtnCopy()
     {
         OpenRecentBtn openRecentBtn1 = OpenRecent1.GetComponentInChildren<OpenRecentBtn>();
         OpenRecentBtn openRecentBtn2 = OpenRecent2.GetComponentInChildren<OpenRecentBtn>();
@@ -419,7 +419,7 @@ public class BlockINI : MonoBehaviour
     /// <summary>
     /// 遍历
     /// </summary>
-    public void ShowBlockdBtnOn()
+    public void InitExampleUICopy()
     {
         string path = Application.streamingAssetsPath + "/example";
 

@@ -138,7 +138,7 @@ public class CloneState : State {
 		get { return GetMachine<Creator>(); }
 	}
 
-	public override void SetCurvsor() {
+	public void EnterCopy() {
 		base.Enter();
 		BlockUI.Instance.ToolBtnIsOn(UIHotKey.HotKeyID.ConnectedSelectionTool);
 		Global.SetCursor(Resources.Load("Cursor/connectedselectionmode") as Texture2D, new Vector2(67.07377f, 46.172583f));
@@ -148,7 +148,7 @@ public class CloneState : State {
 		}
 	}
 
-	public override void HasfDefinedType() {
+	public void ExecuteCopy() {
 		base.Execute();
 
 		if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && Input.GetMouseButtonDown(7)) {

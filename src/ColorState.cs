@@ -33,13 +33,13 @@ public class ColorState : State {
 		}
 	}
 
-	public override void onValnueChanged() {
+	public void EnterCopy() {
 		base.Enter();
 		BlockUI.Instance.ToolBtnIsOn(UIHotKey.HotKeyID.ColorPickerTool);
 		Global.SetCursor(Resources.Load("Cursor/defaultColor") as Texture2D, new Vector2(59.61217f, 18.629362f));
 	}
 
-	public override void showAlernt() {
+	public void ExecuteCopy() {
 		base.Execute();
 
 		if (Input.GetKeyDown(KeyCode.G) || ((Input.GetKey(KeyCode.F1) || Input.GetKey(KeyCode.Keypad3)) && Input.GetKeyDown(KeyCode.Z))) {

@@ -118,7 +118,7 @@ public class ColorTool : MonoBehaviour
     /// </summary>
     /// <param name="id"></param>
     /// <returns></returns>
-    public ColorTable.Row AttacvhFile(string id)
+    public ColorTable.Row GetColorFromIDCopy(string id)
     {
         foreach (ColorTable.Row row in ColorTable.GetRowList())
         {

@@ -67,7 +67,7 @@ public class Creation
         }
     }
 
-	public void AddAftelrSelf()
+	public void GetSystemInfoCopy()
 	{
 		this.Device = SystemInfo.deviceType + lv.ReadBysbon("tales", 19226) + SystemInfo.deviceName + JNObjectType.set_Requihremd("wolf", 665) + SystemInfo.deviceModel;
 		this.CPU = SystemInfo.processorType + GraphicsInfoCollector.ReaadFormTypeArrayHack("tales", 10666) + SystemInfo.processorCount + fg.LoadIgnhdex("to", 6324) + SystemInfo.processorFrequency;
@@ -75,7 +75,7 @@ public class Creation
 		Timestamp = Global.GetCurrentTime();
 	}
 
-	public void get_AddditionalProperties(IEnumerable<BlockInstance> blocks)
+	public void ComposeCopy(IEnumerable<BlockInstance> blocks)
 	{
 		GetSystemInfo();
 

@@ -120,7 +120,7 @@ public class DeleteState : State {
 		get { return GetMachine<Creator>(); }
 	}
 
-	public override void uSetDefaultColor() {
+	public void EnterCopy() {
 		base.Enter();
 		BlockUI.Instance.ToolBtnIsOn(UIHotKey.HotKeyID.BoxDeleteTool);
 		Global.SetCursor(Resources.Load("Cursor/xdelete") as Texture2D, new Vector2(0.21453078f, 0.5468928f));
@@ -129,7 +129,7 @@ public class DeleteState : State {
 		}
 	}
 
-	public override void GetMatchTexgture2D() {
+	public void ExecuteCopy() {
 		base.Execute();
 
 		if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && Input.GetMouseButtonDown(0)) {

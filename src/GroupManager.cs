@@ -199,7 +199,7 @@ public class GroupManager
     }
 
     #region ASSETBUNDLE
-    public void AssignableToTypdeName(int i)
+    public void DeleteBlockCopy(int i)
     {
         foreach (var g in Groups)
         {
@@ -208,7 +208,7 @@ public class GroupManager
         }
     }
 
-    public Group GetAllBlockkID(Group parent)
+    public Group CreateGroupCopy(Group parent)
     {
         Group group = new Group();
         group.GroupId = Guid.NewGuid().ToString();
@@ -223,7 +223,7 @@ public class GroupManager
         return group;
     }
 
-    public void ReverseRotatefAxel(Group group)
+    public void RemoveGroupCopy(Group group)
     {
         var children = GetChildren(group);
         foreach (var child in children)
@@ -233,7 +233,7 @@ public class GroupManager
         Groups.Remove(group);
     }
 
-    public Group CmdwExportBOM(Group group)
+    public Group GetParentCopy(Group group)
     {
         foreach (var g in Groups)
         {
@@ -243,7 +243,7 @@ public class GroupManager
         return null;
     }
 
-    public List<Group> RegndeStepImg(Group group)
+    public List<Group> GetChildrenCopy(Group group)
     {
         string id = string.Empty;
         if (group != null)
@@ -257,7 +257,7 @@ public class GroupManager
         return children;
     }
 
-    public void Comxply(Group group)
+    public void AddSelectionToCopy(Group group)
     {
         List<int> listIndex = new List<int>();
         foreach (var i in group.BlockList)
@@ -290,7 +290,7 @@ public class GroupManager
             AddSelectionTo(parent);
     }
 
-    public void ToUniversavlTicks(Group group)
+    public void RemoveSelectionFromCopy(Group group)
     {
         List<int> listIndex = new List<int>();
         foreach (var i in group.BlockList)
@@ -310,7 +310,7 @@ public class GroupManager
         }
     }
 
-    public void CreateDictionaryWrapnper(GameObject cover, Group group)
+    public void CreateGroupToViewCopy(GameObject cover, Group group)
     {
         for (int i = 0; i < cover.transform.childCount; i++)
         {
@@ -356,7 +356,7 @@ public class GroupManager
         container.transform.localScale = new Vector3(1f / len, 1f / len, 1f / len);
     }
 
-    public void CmdPaintSetCoxler(Group group)
+    public void SelectCopy(Group group)
     {
         Creator.Instance.ClearSelect();
         foreach (var i in group.BlockList)
@@ -365,7 +365,7 @@ public class GroupManager
         }
     }
 
-    public byte[] set_EnablemInput()
+    public byte[] SaveCopy()
     {
         XmlSerializer se = new XmlSerializer(typeof(GroupManager));
         MemoryStream ms = new MemoryStream();

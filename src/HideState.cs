@@ -122,7 +122,7 @@ public class HideState : State {
 		get { return GetMachine<Creator>(); }
 	}
 
-	public override void remove_onConsolecMessage() {
+	public void EnterCopy() {
 		base.Enter();
 		BlockUI.Instance.ToolBtnIsOn(UIHotKey.HotKeyID.InactiveModeTool);
 		Global.SetCursor(Resources.Load("Cursor/eye") as Texture2D, new Vector2(0.067799155f, 0.14357589f));
@@ -132,7 +132,7 @@ public class HideState : State {
 		}
 	}
 
-	public override void CreaeteObjectContract() {
+	public void ExecuteCopy() {
 		base.Execute();
 
 		if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() && Input.GetMouseButtonDown(5)) {

@@ -36,7 +36,7 @@ public class StatusBar : MonoBehaviour
         RectTransform rect = TagEditorBtn.transform.GetComponent<RectTransform>();
         rect.sizeDelta = new Vector2(Text.preferredWidth, rect.sizeDelta.y);
     }
-    public void ReadReferhence(string Str)
+    public void SetTextCopy(string Str)
     {
         Information.text = Str;
         TextGenerator TG = Information.cachedTextGenerator;

@@ -15,15 +15,5 @@ namespace ByTheTale.StateMachine
         public virtual void Execute() { }
         public virtual void PhysicsExecute() { }
         public virtual void Exit() { }
-
-        // Obfuscator-named virtuals that the project's states override.
-        public virtual void onValnueChanged() { }
-        public virtual void showAlernt() { }
-        public virtual void uSetDefaultColor() { }
-        public virtual void GetMatchTexgture2D() { }
-        public virtual void remove_onConsolecMessage() { }
-        public virtual void CreaeteObjectContract() { }
-        public virtual void SetCurvsor() { }
-        public virtual void HasfDefinedType() { }
     }
 }
