@@ -71,14 +71,14 @@ public partial class BlockUI : MonoBehaviour
     static BlockUI instance = null;
     public static BlockUI Instance { get { return instance; } }
     Hashtable IDhash = new Hashtable();
-    string lastBlockType = StringConstants.jsq;
+    string lastBlockType = StringConstants.Bricks;
 
     #region UnityAPI
     void Start()
     {
-        string path = Application.dataPath.Replace(StringConstants.Assets, StringConstants.TemplateTOVIEW);
-        path = path.Replace(StringConstants.ViewClient, StringConstants.Template);
-        Registry.SetValue(StringConstants.TemplateDir, string.Empty, StringConstants.DD + path + StringConstants.WickedEdit);
+        string path = Application.dataPath.Replace(StringConstants.DataFolderSuffix, StringConstants.ExeExtension);
+        path = path.Replace(StringConstants.EditorName, StringConstants.TemplateViewer);
+        Registry.SetValue(StringConstants.TemplateOpenCommandKey, string.Empty, StringConstants.Quote + path + StringConstants.OpenFileArgument);
 
         modelCamera = FindObjectOfType<ModelCamera>();
         creator = Creator.Instance;
@@ -88,10 +88,10 @@ public partial class BlockUI : MonoBehaviour
         }
 
         blocksTable.Load(BlockCsv);
-        InitBlockList(StringConstants.Gear);
+        InitBlockList(StringConstants.Bricks);
         InitGameID();
 
-        StartCoroutine(StringConstants.RenderIcon);
+        StartCoroutine(StringConstants.RenderBlockIcon);
         ResizePanel(cameraControlSize);
         showBlockBtn.SetActive(false);
         Toggle t = blockToggleBtn.GetComponent<Toggle>();
@@ -103,7 +103,7 @@ public partial class BlockUI : MonoBehaviour
         {
             feedBackUI = FindObjectOfType<FeedbackForm>();
         }
-        InvokeRepeating(StringConstants.AutoSaveFilePath, 60, 60);
+        InvokeRepeating(StringConstants.AutoSaveMethod, 60, 60);
 
         ShowWelcomeUI(Global.ShowWelcome);
 
@@ -191,7 +191,7 @@ public partial class BlockUI : MonoBehaviour
         et.triggers.Add(onScrollEntry);
 
         ShowTips shoeTips = go.AddComponent<ShowTips>();
-        shoeTips.TipsText = StringConstants.Not + r.ID + StringConstants.Strike + r.Name;
+        shoeTips.TipsText = StringConstants.TipsPrefix + r.ID + StringConstants.Space + r.Name;
 
         return go;
     }
@@ -209,7 +209,7 @@ public partial class BlockUI : MonoBehaviour
             string path = GetImagePath(b.Row);
             if (!File.Exists(path))
             {
-                Debug.LogWarning(b.Row.Name + '-' + b.Row.ID + StringConstants.Texture2D);
+                Debug.LogWarning(b.Row.Name + '-' + b.Row.ID + StringConstants.IconMissing);
                 yield return null;
                 continue;
             }
@@ -337,11 +337,11 @@ public partial class BlockUI : MonoBehaviour
         {
             if (allParts.Count > 0)
             {
-                string Dir = Application.dataPath + StringConstants.Path + Path;
+                string Dir = Application.dataPath + StringConstants.BlockPanel + Path;
 
                 if (!Directory.Exists(Application.dataPath + StringConstants.Templates))
                 {
-                    Directory.CreateDirectory(Application.dataPath + StringConstants.TemplateDir);
+                    Directory.CreateDirectory(Application.dataPath + StringConstants.TemplateOpenCommandKey);
                 }
 
                 using (StreamWriter writer = new StreamWriter(Dir))
@@ -356,7 +356,7 @@ public partial class BlockUI : MonoBehaviour
 
     public bool GetXml(string Path)
     {
-        string Dir = Application.dataPath + StringConstants.PathName + Path;
+        string Dir = Application.dataPath + StringConstants.TemplatesFolder + Path;
 
         XmlSerializer xml = new XmlSerializer(typeof(List<PartsTyep>));
         List<PartsTyep> dic = xml.Deserialize(File.OpenRead(Dir)) as List<PartsTyep>;
@@ -370,11 +370,11 @@ public partial class BlockUI : MonoBehaviour
     {
         string rootPath = Application.dataPath + StringConstants.BlocksPath;
         DirectoryInfo folder = new DirectoryInfo(rootPath);
-        FileInfo[] fileList = folder.GetFiles(StringConstants.MeshJson, SearchOption.AllDirectories);
+        FileInfo[] fileList = folder.GetFiles(StringConstants.MeshJsonPattern, SearchOption.AllDirectories);
         string words = string.Empty;
         foreach (FileInfo fileInfo in fileList)
         {
-            string blockName = fileInfo.Name.Replace(StringConstants.blockName, string.Empty);
+            string blockName = fileInfo.Name.Replace(StringConstants.MeshJsonSuffix, string.Empty);
             GameObject go = new GameObject(blockName) { layer = LayerMask.NameToLayer(StringConstants.UI) };
             go.transform.SetParent(blockContent.transform);
             go.transform.localScale = Vector3.one;
@@ -403,7 +403,7 @@ public partial class BlockUI : MonoBehaviour
             et.triggers.Add(onPointerDownEntry);
             et.triggers.Add(onPointerUpEntry);
             et.triggers.Add(onScrollEntry);
-            words += blockName + StringConstants.comma + blockName + StringConstants.EHom;
+            words += blockName + StringConstants.comma + blockName + StringConstants.NewLine;
         }
 
         Debug.Log(words);
@@ -418,7 +418,7 @@ public partial class BlockUI : MonoBehaviour
         cameraControlSize = size;
         GameObject goCanvas = GameObject.Find(StringConstants.Canvas);
         RectTransform rtCanvas = goCanvas.GetComponent<RectTransform>();
-        GameObject goPanelTemp = GameObject.Find(StringConstants.Path);
+        GameObject goPanelTemp = GameObject.Find(StringConstants.BlockPanel);
         RectTransform rtTemp = goPanelTemp.GetComponent<RectTransform>();
         Global.SetViewSize(0, 0, rtTemp.sizeDelta.x / 1920 * Screen.width, (size.x - 20) / 1920 * Screen.width);
     }
@@ -615,7 +615,7 @@ public partial class BlockUI : MonoBehaviour
     /// <param name="type"></param>
     private void ShowBlockType(string type)
     {
-        StopCoroutine(StringConstants.RenderIcon);
+        StopCoroutine(StringConstants.RenderBlockIcon);
         sortBlockBtnList.Clear();
 
         lastBlockType = type;
@@ -640,7 +640,7 @@ public partial class BlockUI : MonoBehaviour
             }
         }
         blockScrollrect.verticalScrollbar.value = 1;
-        StartCoroutine(StringConstants.Render);
+        StartCoroutine(StringConstants.RenderBlockIcon);
     }
     /// <summary>
     /// 显示 零件 分类 按钮
@@ -668,7 +668,7 @@ public partial class BlockUI : MonoBehaviour
             return;
         }
 
-        StopCoroutine(StringConstants.RenderIconList);
+        StopCoroutine(StringConstants.RenderBlockIcon);
         sortBlockBtnList.Clear();
 
         foreach (GameObject go in blockBtnList)
@@ -696,7 +696,7 @@ public partial class BlockUI : MonoBehaviour
             }
         }
         blockScrollrect.verticalScrollbar.value = 1;
-        StartCoroutine(StringConstants.SearchRender);
+        StartCoroutine(StringConstants.RenderBlockIcon);
     }
 
     /// <summary>
@@ -927,7 +927,7 @@ public partial class BlockUI : MonoBehaviour
     /// </summary>
     public void ChangeBlockColor()
     {
-        StopCoroutine(StringConstants.RenderIconAsync);
+        StopCoroutine(StringConstants.RenderBlockIcon);
         sortBlockBtnList.Clear();
         foreach (GameObject go in blockBtnList)
         {
@@ -942,7 +942,7 @@ public partial class BlockUI : MonoBehaviour
         }
 
         blockScrollrect.verticalScrollbar.value = 1;
-        StartCoroutine(StringConstants.RenderAgain);
+        StartCoroutine(StringConstants.RenderBlockIcon);
     }
 
     public void UpdateStatusInfo(string message)
@@ -979,7 +979,7 @@ public partial class BlockUI : MonoBehaviour
         }
         else
         {
-            StopCoroutine(StringConstants.RenderIconAsync);
+            StopCoroutine(StringConstants.RenderBlockIcon);
             sortBlockBtnList.Clear();
         }
     }
@@ -1006,7 +1006,7 @@ public partial class BlockUI : MonoBehaviour
         UnityEngine.Camera.main.cullingMask &= ~(1 << 5);
         UnityEngine.Debug.Log(UnityEngine.Camera.main.cullingMask);
         UnityEngine.Debug.Log(~(1 << 5));
-        UnityEngine.ScreenCapture.CaptureScreenshot(Application.dataPath + StringConstants.UserCfg);
+        UnityEngine.ScreenCapture.CaptureScreenshot(Application.dataPath + StringConstants.ScreenshotFile);
     }
 
     public void TestFun2(UnityEngine.Camera newCamera)
@@ -1024,7 +1024,7 @@ public partial class BlockUI : MonoBehaviour
 
     public byte[] GetThumbnail()
     {
-        UnityEngine.GameObject go = Instantiate(Resources.Load<GameObject>(StringConstants.Prefabs));
+        UnityEngine.GameObject go = Instantiate(Resources.Load<GameObject>(StringConstants.ThumbnailCamera));
         go.transform.position = UnityEngine.Camera.main.transform.position;
         go.transform.rotation = UnityEngine.Camera.main.transform.rotation;
         UnityEngine.Camera thumbnailCamera = go.GetComponent<UnityEngine.Camera>();
