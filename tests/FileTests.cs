@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J13-J17, J28, J34: new, save, open, import, BOM, contest mode, templates; the .gor and the INI
+// new, save, open, import, BOM, contest mode, templates; the .gor and the INI
 public class FileTests
 {
     // a new file: a red 2x4, a blue 1x2 on its studs (the colour of new bricks set back to red)
@@ -21,7 +21,7 @@ public class FileTests
 
     // unsaved changes: OK to the question saves them first; a cancelled save dialog keeps the model
     [Fact]
-    public void J13_NewFile()
+    public void NewFile()
     {
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
@@ -35,7 +35,7 @@ public class FileTests
     }
 
     [Fact]
-    public void J14_Save_SaveAs_AutoSave()
+    public void Save_SaveAs_AutoSave()
     {
         string data = TestScene.Build(), a = data + "/a.gor", b = data + "/b.gor";
         TestScene.Do(Model);
@@ -60,7 +60,7 @@ public class FileTests
     }
 
     [Fact]
-    public void J15_Open_Recent_Examples()
+    public void Open_Recent_Examples()
     {
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
@@ -88,7 +88,7 @@ public class FileTests
     }
 
     [Fact]
-    public void J16_Import()
+    public void Import()
     {
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
@@ -102,7 +102,7 @@ public class FileTests
     }
 
     [Fact]
-    public void J17_ExportBOM_OneRowPerPartAndColour()
+    public void ExportBOM_OneRowPerPartAndColour()
     {
         string data = TestScene.Build(), csv = data + "/bom.csv";
         TestScene.Do(Model);
@@ -113,7 +113,7 @@ public class FileTests
     }
 
     [Fact]
-    public void J28_ContestMode()
+    public void ContestMode()
     {
         string data = TestScene.Build(), a = data + "/a.gor";
         TestScene.Do(Model);
@@ -125,7 +125,7 @@ public class FileTests
     }
 
     [Fact]
-    public void J34_Template_And_StepPreview()
+    public void Template_And_StepPreview()
     {
         TestScene.Build();
         TestScene.Do(Model);

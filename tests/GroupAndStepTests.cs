@@ -38,7 +38,7 @@ public class GroupAndStepTests
     }
 
     [Fact]
-    public void J24_Groups()
+    public void Groups_Select_Preview_Remove()
     {
         FiveGroups();
         Assert.Equal(Tree, Rows());
@@ -90,7 +90,7 @@ public class GroupAndStepTests
     }
 
     [Fact]
-    public void J25_BuildingSteps()
+    public void BuildingSteps()
     {
         ThreeBricks();
         TestScene.Do("call BlockUI ShowUIwindow GuideUI", "click InitStepsBtn", "click AddStepBtn");

@@ -17,7 +17,7 @@ public class HingeAndSimulationTests
     }
 
     [Fact]
-    public void J10_HingeRotation()
+    public void HingeRotation()
     {
         TestScene.Build();
         BlockInstance round = TestScene.Place("4073", TestScene.Top(TestScene.Place("3001", Vector3.zero)));
@@ -104,7 +104,7 @@ public class HingeAndSimulationTests
     }
 
     [Fact]
-    public void J23_Simulation()
+    public void Simulation()
     {
         TestScene.Build();
         BlockInstance brick = TestScene.Place("3001", Vector3.zero);
@@ -134,7 +134,7 @@ public class HingeAndSimulationTests
     }
 
     [Fact]
-    public void J36_Outlines()
+    public void Outlines()
     {
         TestScene.Build();
         BlockInstance brick = TestScene.Place("3004", Vector3.zero);

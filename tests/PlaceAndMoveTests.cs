@@ -17,7 +17,7 @@ public class PlaceAndMoveTests
     }
 
     [Fact]
-    public void J2_AddBrickFromPalette()
+    public void AddBrickFromPalette()
     {
         TestScene.Build();
         TestScene.Do("click 3001");
@@ -46,7 +46,7 @@ public class PlaceAndMoveTests
     }
 
     [Fact]
-    public void J4_MoveBrick()
+    public void MoveBrick()
     {
         TestScene.Build();
         BlockInstance a = TestScene.Place("3001", Vector3.zero), b = TestScene.Place("3004", new Vector3(6f, 0f, 6f));

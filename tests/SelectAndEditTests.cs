@@ -32,7 +32,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J3_Select()
+    public void Select()
     {
         BlockInstance[] m = Model();
         TestScene.Click(m[2]);
@@ -86,7 +86,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J5_Clone()
+    public void Clone()
     {
         BlockInstance[] m = Model();
         TestScene.Click(m[2]);
@@ -105,7 +105,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J6_Delete()
+    public void Delete()
     {
         BlockInstance[] m = Model();
         string before = State();
@@ -118,7 +118,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J7_HideAndShow()
+    public void HideAndShow()
     {
         BlockInstance[] m = Model();
         GameObject show = Program.Find("ShowBlockBtn");
@@ -134,7 +134,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J8_Paint()
+    public void Paint()
     {
         BlockInstance[] m = Model();
         Assert.Equal(ColorTable.ToColor("(13.105.171)"), m[2].BlockRender.material.color);
@@ -148,7 +148,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J9_ColorPicker()
+    public void ColorPicker()
     {
         BlockInstance[] m = Model();
         TestScene.Do("click PaintColorBtn", "click PaintColors/Solid/24", "click ColorPickerTool");
@@ -162,7 +162,7 @@ public class SelectAndEditTests
 
     // each action undone gives the state before it, redone the state after it
     [Fact]
-    public void J11_UndoRedo()
+    public void UndoRedo()
     {
         BlockInstance[] m = Model();
         string[][] actions =
@@ -191,7 +191,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J12_CopyAndPaste()
+    public void CopyAndPaste()
     {
         BlockInstance[] m = Model();
         TestScene.Click(m[0]);
@@ -205,7 +205,7 @@ public class SelectAndEditTests
     }
 
     [Fact]
-    public void J35_ToolButtons()
+    public void ToolButtons()
     {
         TestScene.Build();
         TestScene.Do("click PaintTool");

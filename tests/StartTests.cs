@@ -6,7 +6,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void J1_Start()
+    public void Start()
     {
         string data = TestScene.Build();
         Assert.Empty(Debug.Errors);

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J18-J22, J26, J27, J29-J33: view mode, settings, finding parts, camera, selection size, tutorial, tips, sounds, tags,
+// view mode, settings, finding parts, camera, selection size, tutorial, tips, sounds, tags,
 // feedback, arrow note, debug tools; search matching
 public class ViewAndSettingsTests
 {
@@ -16,7 +16,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J18_ViewMode_Skybox_Screenshot()
+    public void ViewMode_Skybox_Screenshot()
     {
         string shot = TestScene.Build() + "/shot.png";
         GameObject viewUI = Program.Find("ViewModeUI");
@@ -45,9 +45,9 @@ public class ViewAndSettingsTests
         Assert.False(viewUI.activeSelf);
     }
 
-    // J19: each setting written to its INI key and read back on the next start (on a machine that writes 1,5); Sound=On starts with sound
+    // each setting written to its INI key and read back on the next start (on a machine that writes 1,5); Sound=On starts with sound
     [Fact]
-    public void J19_Settings_KeptInIni()
+    public void Settings_KeptInIni()
     {
         string data = TestScene.Build(null, "de-DE"), ini = TestScene.Ini(data);
         TestScene.Do("call BlockUI ShowSettingUI", "click SoundBtn", "click OutlineBtn", "click OutlineBtn", "type GraphicsSettings 2",
@@ -72,7 +72,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J20_FindParts_Category_Zoom()
+    public void FindParts_Category_Zoom()
     {
         TestScene.Build();
         TestScene.Do("click Technic");
@@ -98,7 +98,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J21_Camera_Orbit_Zoom_Pan_Reset_Focus_GridLevel()
+    public void Camera_Orbit_Zoom_Pan_Reset_Focus_GridLevel()
     {
         TestScene.Build();
         Transform cam = Camera.main.transform;
@@ -124,7 +124,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J22_SelectionSize()
+    public void SelectionSize()
     {
         TestScene.Build();
         TestScene.Place("3001", Vector3.zero);
@@ -135,7 +135,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J26_Tutorial()
+    public void Tutorial()
     {
         TestScene.Build();
         TestScene.Do("click TutorialBtn");
@@ -157,7 +157,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J27_HoverTip_PopTip_StatusBar()
+    public void HoverTip_PopTip_StatusBar()
     {
         string data = TestScene.Build();
         TestScene.Do("click Plates");
@@ -173,7 +173,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J29_Sounds_OnAndOff()
+    public void Sounds_OnAndOff()
     {
         TestScene.Build(TestScene.Build()); // the second start reads Sound=On from the INI
         // the clips played for two tool switches and a dropped brick
@@ -190,7 +190,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J30_PartTags()
+    public void PartTags()
     {
         string data = TestScene.Build();
         TestScene.Place("3001", Vector3.zero);
@@ -203,7 +203,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J31_FeedbackForm()
+    public void FeedbackForm()
     {
         TestScene.Build();
         TestScene.Do("call BlockUI ShowFeedBackForm");
@@ -211,7 +211,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J32_ArrowNote_DragEnds()
+    public void ArrowNote_DragEnds()
     {
         TestScene.Build();
         Program.Find("ArrowPanel").transform.position = new Vector3(640, 360, 0); // a panel in the middle of the screen
@@ -229,7 +229,7 @@ public class ViewAndSettingsTests
     }
 
     [Fact]
-    public void J33_DebugTool_TestScene()
+    public void DebugTool_TestScene()
     {
         TestScene.Build();
         TestScene.Do("call DebugTool BuildTestScene");
