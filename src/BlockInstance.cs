@@ -14,8 +14,8 @@ public class BlockInstance : MonoBehaviour
     public bool ShowMode;
     public bool SimulateMode;
     public bool IsConnectionDirty;
-    private Material of;
-    private Material og;
+    private Material blockMaterial;
+    private Material fitMaterial;
     public BoxCollider Collider;
     public bool Visit;
     public bool HaveStick;
@@ -24,11 +24,11 @@ public class BlockInstance : MonoBehaviour
     public List<GameObject> Collisions = new List<GameObject>();
     public List<ConnectivityScript> Connections = new List<ConnectivityScript>();
 
-    public void ShowColliderMode(bool a)
+    public void ShowColliderMode(bool show)
     {
-        this.BlockRender.enabled = !a;
+        this.BlockRender.enabled = !show;
         foreach (GameObject collision in this.Collisions)
-            collision.GetComponent<MeshRenderer>().enabled = a;
+            collision.GetComponent<MeshRenderer>().enabled = show;
     }
 
     public bool Visible
@@ -81,11 +81,11 @@ public class BlockInstance : MonoBehaviour
         MaterialId = this.MaterialId
     };
 
-    public void SetMaterial(string a)
+    public void SetMaterial(string materialId)
     {
-        this.MaterialId = a;
-        this.of = MaterialManager.Get(this.MaterialId);
-        this.BlockRender.material = this.of;
+        this.MaterialId = materialId;
+        this.blockMaterial = MaterialManager.Get(this.MaterialId);
+        this.BlockRender.material = this.blockMaterial;
     }
 
     public bool CheckRotatingStudCollision()
@@ -139,16 +139,16 @@ public class BlockInstance : MonoBehaviour
                     {
                         if (component.Activity != 0)
                         {
-                            for (int index1 = 1; index1 < component.Width; ++index1)
+                            for (int w = 1; w < component.Width; ++w)
                             {
-                                for (int index2 = 1; index2 < component.Height; ++index2)
+                                for (int h = 1; h < component.Height; ++h)
                                 {
-                                    if (component.GetOpenState(index1, index2))
+                                    if (component.GetOpenState(w, h))
                                     {
-                                        var polarity = component.GetValue(index1, index2);
+                                        var polarity = component.GetValue(w, h);
                                         if (polarity.V1 < 4)
                                         {
-                                            Vector3 worldPosition = component.transform.TransformPoint(new Vector3(index1 * Global.UnitSize, 0.08f, index2 * Global.UnitSize));
+                                            Vector3 worldPosition = component.transform.TransformPoint(new Vector3(w * Global.UnitSize, 0.08f, h * Global.UnitSize));
                                             if (Physics.CheckBox(worldPosition, BlockInstance.StudRotateHalfSize, Quaternion.identity, 2048))
                                             {
                                                 if (Global.DebugMode)
@@ -230,21 +230,21 @@ public class BlockInstance : MonoBehaviour
                         if (component.Activity != 0)
                         {
                             component.UpdateActivityTemp();
-                            for (int index1 = 1; index1 < component.Width; ++index1)
+                            for (int w = 1; w < component.Width; ++w)
                             {
-                                for (int index2 = 1; index2 < component.Height; ++index2)
+                                for (int h = 1; h < component.Height; ++h)
                                 {
-                                    if (component.GetOpenStateTemp(index1, index2))
+                                    if (component.GetOpenStateTemp(w, h))
                                     {
-                                        var polarity = component.GetValue(index1, index2);
+                                        var polarity = component.GetValue(w, h);
                                         if (polarity.V1 < 4)
                                         {
-                                            Vector3 worldPosition = component.transform.TransformPoint(new Vector3(index1 * Global.UnitSize, 0.08f, index2 * Global.UnitSize));
+                                            Vector3 worldPosition = component.transform.TransformPoint(new Vector3(w * Global.UnitSize, 0.08f, h * Global.UnitSize));
                                             if (Physics.CheckBox(worldPosition, BlockInstance.StudDetectHalfSize, Quaternion.identity, 2048))
                                             {
                                                 if (Global.DebugMode)
                                                     Helper.DebugDrawPoint(worldPosition, Color.yellow, 5f, 10f);
-                                                if (component.GetValue(index1, index2).V1 == 1 || component.GetValue(index1, index2).V1 == 3)
+                                                if (component.GetValue(w, h).V1 == 1 || component.GetValue(w, h).V1 == 3)
                                                 {
                                                     if (this.HaveStick)
                                                         continue;
@@ -273,9 +273,9 @@ public class BlockInstance : MonoBehaviour
         return true;
     }
 
-    public int CheckConnection(Pose a)
+    public int CheckConnection(Pose pose)
     {
-        int num = 0;
+        int count = 0;
         foreach (ConnectivityScript connection in this.Connections)
         {
             if (connection.Type == ConnectivityType.Custom2DField)
@@ -286,12 +286,12 @@ public class BlockInstance : MonoBehaviour
                     foreach (Collider collider in Physics.OverlapBox(connectivityFieldScript.transform.TransformPoint(new Vector3(Global.HalfUnitSize * connectivityFieldScript.Width, 0.08f, Global.HalfUnitSize * connectivityFieldScript.Height)), new Vector3(Global.HalfUnitSize * connectivityFieldScript.Width, 0.0f, Global.HalfUnitSize * connectivityFieldScript.Height), connectivityFieldScript.transform.rotation, 1 << connectivityFieldScript.GetMatchLayer()))
                     {
                         ConnectivityFieldScript component = collider.gameObject.GetComponent<ConnectivityFieldScript>();
-                        int num1 = ConnectivityFieldScript.MoveFitCheck(connectivityFieldScript, component);
-                        if (num1 < 0)
+                        int fitCount = ConnectivityFieldScript.MoveFitCheck(connectivityFieldScript, component);
+                        if (fitCount < 0)
                             return -1;
-                        if (num1 > 0)
-                            a.ConnectionHash ^= component.GetHashCode();
-                        num += num1;
+                        if (fitCount > 0)
+                            pose.ConnectionHash ^= component.GetHashCode();
+                        count += fitCount;
                     }
                 }
             }
@@ -303,8 +303,8 @@ public class BlockInstance : MonoBehaviour
                     ConnectivityAxelScript component = collider.GetComponent<ConnectivityAxelScript>();
                     if (connectivityAxelScript.IsFit(component, true))
                     {
-                        ++num;
-                        a.ConnectionHash ^= component.GetHashCode();
+                        ++count;
+                        pose.ConnectionHash ^= component.GetHashCode();
                     }
                 }
             }
@@ -316,8 +316,8 @@ public class BlockInstance : MonoBehaviour
                     ConnectivityFixedScript component = collider.GetComponent<ConnectivityFixedScript>();
                     if (connectivityFixedScript.IsFit(component))
                     {
-                        ++num;
-                        a.ConnectionHash ^= component.GetHashCode();
+                        ++count;
+                        pose.ConnectionHash ^= component.GetHashCode();
                     }
                 }
             }
@@ -329,13 +329,13 @@ public class BlockInstance : MonoBehaviour
                     ConnectivityHingeScript component = collider.GetComponent<ConnectivityHingeScript>();
                     if (connectivityHingeScript.IsFit(component, true))
                     {
-                        ++num;
-                        a.ConnectionHash ^= component.GetHashCode();
+                        ++count;
+                        pose.ConnectionHash ^= component.GetHashCode();
                     }
                 }
             }
         }
-        return num;
+        return count;
     }
 
     public void GetConnectBlock(List<BlockInstance> list)
@@ -385,17 +385,17 @@ public class BlockInstance : MonoBehaviour
         }
     }
 
-    public void SetFitState(bool a)
+    public void SetFitState(bool fit)
     {
-        if (a)
-            this.BlockRender.material = this.of;
+        if (fit)
+            this.BlockRender.material = this.blockMaterial;
         else
-            this.BlockRender.material = this.og;
+            this.BlockRender.material = this.fitMaterial;
     }
 
-    public void SetState(bool a)
+    public void SetState(bool moving)
     {
-        if (a)
+        if (moving)
         {
             foreach (GameObject collision in this.Collisions)
                 collision.layer = 11;
@@ -416,14 +416,14 @@ public class BlockInstance : MonoBehaviour
 
     public Bounds AABB => this.Collider.bounds;
 
-    public void ShowBounding(bool a = true, BoundingState b = BoundingState.Selected)
+    public void ShowBounding(bool show = true, BoundingState state = BoundingState.Selected)
     {
-        this.BoundingRender.enabled = a;
-        if (!a)
+        this.BoundingRender.enabled = show;
+        if (!show)
             return;
-        if (b == BoundingState.Selected)
+        if (state == BoundingState.Selected)
             this.BoundingRender.material = MaterialManager.Get("m_selected");
-        if (b != BoundingState.Connected)
+        if (state != BoundingState.Connected)
             return;
         this.BoundingRender.material = MaterialManager.Get("m_connected");
     }
@@ -444,9 +444,9 @@ public class BlockInstance : MonoBehaviour
         Helper.Set(this.transform.Find("parent"), Ref.ParentPosition, Ref.ParentRotation, Ref.ParentScale);
         Helper.Set(this.transform.Find("mesh"), Ref.MeshPosition, Ref.MeshRotation, Ref.MeshScale);
         this.R = Helper.GetR(Ref.GeometryBounding);
-        this.of = MaterialManager.Get(MaterialId);
-        this.BlockRender.material = this.of;
-        this.og = MaterialManager.Get("m_fit");
+        this.blockMaterial = MaterialManager.Get(MaterialId);
+        this.BlockRender.material = this.blockMaterial;
+        this.fitMaterial = MaterialManager.Get("m_fit");
         if (!this.SimulateMode)
         {
             this.Collider = this.gameObject.GetComponent<BoxCollider>();
@@ -505,9 +505,9 @@ public class BlockInstance : MonoBehaviour
             "STICK_BLOCK_ID_17", "STICK_BLOCK_ID_18", "STICK_BLOCK_ID_19", "STICK_BLOCK_ID_20",
             "STICK_BLOCK_ID_21", "STICK_BLOCK_ID_22", "STICK_BLOCK_ID_23", "STICK_BLOCK_ID_24"
         };
-        for (int index1 = 0; index1 < stickIds.Length; index1++)
+        for (int i = 0; i < stickIds.Length; i++)
         {
-            if (Ref.ID == stickIds[index1])
+            if (Ref.ID == stickIds[i])
             {
                 this.HaveStick = true;
                 break;

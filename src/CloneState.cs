@@ -117,16 +117,16 @@ public class CloneState : State {
 			this.Creator.Select(clone);
 		}
 
-		var r = this.Creator.Container;
-		Helper.Reset(r.transform);
-		r.transform.position = Helper.BottomCenter(this.Creator.SelectionBound);
+		var container = this.Creator.Container;
+		Helper.Reset(container.transform);
+		container.transform.position = Helper.BottomCenter(this.Creator.SelectionBound);
 
 		foreach (var b in this.Creator.SelectedBlocks.Values) {
-			b.transform.parent = r.transform;
+			b.transform.parent = container.transform;
 			b.transform.localScale = Vector3.one;
 		}
 
-		r.transform.position += Vector3.up;
+		container.transform.position += Vector3.up;
 
 		this.Creator.GetState<MoveState>().DraggingBlock = this.Creator.SelectedBlocks.Values.First();
 		this.Creator.GetState<MoveState>().CreateMode = true;

@@ -39,7 +39,7 @@ public class Command
         Global.SaveFilePath = string.Empty;
     }
 
-    public static void CmdFileLoad(string a)
+    public static void CmdFileLoad(string path)
     {
         if (Global.ContestMode)
         {
@@ -50,11 +50,11 @@ public class Command
         if (Creator.IsCurrentState<MoveState>())
             Creator.CurrentState<MoveState>().Cancel();
         
-        Creator.Load(a);
-        Global.SaveFilePath = a;
+        Creator.Load(path);
+        Global.SaveFilePath = path;
     }
 
-    public static void CmdFileSave(string a, bool ignoreChange = false)
+    public static void CmdFileSave(string path, bool ignoreChange = false)
     {
         if (ignoreChange)
         {
@@ -68,7 +68,7 @@ public class Command
         if (Creator.IsCurrentState<MoveState>())
             Creator.CurrentState<MoveState>().Cancel();
         
-        Creator.Save(a);
+        Creator.Save(path);
         if (!ignoreChange)
         {
             CmdPlaySound(SoundController.Sound.SaveOver);
@@ -233,22 +233,22 @@ public class Command
         if (Global.OpenOrSaveFile) return;
         Global.OpenOrSaveFile = true;
         FileBrowser.OpenFilePanel("载入文件", null, new string[] {".gor"}, null,
-            (a, b) =>
+            (canceled, path) =>
             {
-                if (a)
+                if (canceled)
                 {
                     Debug.Log("[Open File] Canceled");
                     onFinish?.Invoke(false);
                 }
                 else
                 {
-                    Debug.Log("[Open File] Selected file: " + b);
-                    Command.CmdFileLoad(b);
+                    Debug.Log("[Open File] Selected file: " + path);
+                    Command.CmdFileLoad(path);
                     onFinish?.Invoke(true);
 
                     if (BlockINI.Instance != null)
                     {
-                        BlockINI.Instance.OpenRecent(b);
+                        BlockINI.Instance.OpenRecent(path);
                     }
                 }
 
@@ -286,19 +286,19 @@ public class Command
         if (Global.OpenOrSaveFile) return;
         Global.OpenOrSaveFile = true;
         FileBrowser.SaveFilePanel("保存文件", "", null, "", new string[] { ".gor" }, null,
-            (a, b) =>
+            (canceled, path) =>
             {
-                if (a)
+                if (canceled)
                 {
                     Debug.Log("[Save File] Canceled");
                     onFinish?.Invoke(false);
                 }
                 else
                 {
-                    Debug.Log("[Save File] You can now save the file to the path: "+b);
-                    CmdFileSave(b);
-                    Global.SaveFilePath = b;
-                    BlockINI.Instance.OpenRecent(b);
+                    Debug.Log("[Save File] You can now save the file to the path: "+path);
+                    CmdFileSave(path);
+                    Global.SaveFilePath = path;
+                    BlockINI.Instance.OpenRecent(path);
                     onFinish?.Invoke(true);
                 }
 
@@ -316,9 +316,9 @@ public class Command
         FileBrowser.SaveFilePanel("保存图片",
             "瞬间截图文件名称",
             Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "", new string[] { ".png" }, null, // CaptureScreenshot writes PNG
-            (a, b) =>
+            (canceled, path) =>
             {
-                if (a)
+                if (canceled)
                 {
                     Debug.Log("[Save File] Canceled");
                     BlocksView blocksView = GameObject.FindObjectOfType<BlocksView>();
@@ -327,8 +327,8 @@ public class Command
                 }
                 else
                 {
-                    Debug.Log("[Save File] You can now save the file to the path: " + b);
-                    ScreenCapture.CaptureScreenshot(b);
+                    Debug.Log("[Save File] You can now save the file to the path: " + path);
+                    ScreenCapture.CaptureScreenshot(path);
                     BlocksView blocksView = GameObject.FindObjectOfType<BlocksView>();
                     if(blocksView)
                         blocksView.ShowUI();
@@ -346,16 +346,16 @@ public class Command
         if (Global.OpenOrSaveFile) return;
         Global.OpenOrSaveFile = true;
         FileBrowser.SaveFilePanel("导出清单", "导出零件清单", null, "", new string[] { ".csv" }, null,
-            (a, b) =>
+            (canceled, path) =>
             {
-                if (a)
+                if (canceled)
                 {
                     Debug.Log("[Save File] Canceled");
                 }
                 else
                 {
-                    Debug.Log("[Save File] You can now save the file to the path: " + b);
-                    BlockUI.Instance.BOM2CSV(b);
+                    Debug.Log("[Save File] You can now save the file to the path: " + path);
+                    BlockUI.Instance.BOM2CSV(path);
                 }
 
                 Global.OpenOrSaveFile = false;
@@ -500,18 +500,18 @@ public class Command
             blocks.Add(blockIns);
         }
 
-        GameObject view1 = new GameObject();
-        view1.name = "Preview";
-        view1.transform.position = bounds.center;
+        GameObject preview = new GameObject();
+        preview.name = "Preview";
+        preview.transform.position = bounds.center;
         foreach (var block in blocks)
         {
-            block.transform.parent = view1.transform;
+            block.transform.parent = preview.transform;
         }
         Debug.Log(bounds.extents);
-        view1.transform.parent = view.transform; 
-        view1.transform.localPosition = Vector3.zero;
+        preview.transform.parent = view.transform; 
+        preview.transform.localPosition = Vector3.zero;
         float size = bounds.extents.magnitude;
-        view1.transform.localScale = new Vector3(1 / size, 1 / size, 1 / size);
+        preview.transform.localScale = new Vector3(1 / size, 1 / size, 1 / size);
     }
 
     public static void CreateFromTemplateToScene(Template template)
@@ -556,9 +556,9 @@ public class Command
     public static bool CmdIsOnHingeController()
     {
         bool result = false;
-        Ray ro = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hitInfo;
-        bool isHit = Physics.Raycast(ro, out hitInfo, 100f, 1<<29);
+        bool isHit = Physics.Raycast(ray, out hitInfo, 100f, 1<<29);
         if (isHit)
         {
             if (hitInfo.transform.gameObject.tag != "Constraint") //射线穿过灰色建模区
@@ -588,16 +588,16 @@ public class Command
     public static void ImportBlocksPopup()
     {
         FileBrowser.OpenFilePanel("导入文件", null, new string[] { ".gor" }, null,
-            (a, b) =>
+            (canceled, path) =>
             {
-                if (a)
+                if (canceled)
                 {
                     Debug.Log("[Open File] Canceled");
                 }
                 else
                 {
-                    Debug.Log("[Open File] Selected file: " + b);
-                    ImportBlocks(b);
+                    Debug.Log("[Open File] Selected file: " + path);
+                    ImportBlocks(path);
                 }
             });
     }
@@ -633,7 +633,7 @@ public class Command
                 }
             }
         }
-        catch (Exception e) {
+        catch (Exception) {
             return null;
         }
     }
@@ -725,18 +725,18 @@ public class Command
             blocks.Add(blockIns);
         }
         
-        GameObject view1 = new GameObject();
-        view1.name = "Preview";
-        view1.transform.position = bounds.center;
+        GameObject preview = new GameObject();
+        preview.name = "Preview";
+        preview.transform.position = bounds.center;
         foreach (var block in blocks)
         {
-            block.transform.parent = view1.transform;
+            block.transform.parent = preview.transform;
         }
 
-        view1.transform.parent = view.transform; 
-        view1.transform.localPosition = Vector3.zero;
+        preview.transform.parent = view.transform; 
+        preview.transform.localPosition = Vector3.zero;
         float size = bounds.extents.magnitude;
-        view1.transform.localScale = new Vector3(1 / size, 1 / size, 1 / size);
+        preview.transform.localScale = new Vector3(1 / size, 1 / size, 1 / size);
     }
 
     public static List<BlockNode> CmdSaveBlocks()

@@ -125,21 +125,21 @@ public class UIHotKey : MonoBehaviour {
     /// <summary>
     /// 是否开启，父按钮和子按钮二选一，同时改变
     /// </summary>
-    public void IsOn(bool a)
+    public void IsOn(bool isOn)
     {
         if (ParentBtn)
         {
             Toggle BtnToggle = ParentBtn.GetComponent<Toggle>();
-            if (BtnToggle.isOn != a)
+            if (BtnToggle.isOn != isOn)
             {
-                BtnToggle.isOn = a;
+                BtnToggle.isOn = isOn;
             }
         }
 
         Toggle BtnToggle2 = GetComponent<Toggle>();
-        if (BtnToggle2 && BtnToggle2.isOn != a)
+        if (BtnToggle2 && BtnToggle2.isOn != isOn)
         {
-            BtnToggle2.isOn = a;
+            BtnToggle2.isOn = isOn;
         }
     }
 
