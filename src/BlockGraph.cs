@@ -132,7 +132,7 @@ public class BlockGraph
                         edge.LocalNode = local;
                         edge.RemoteNode = remote;
                         edge.Rotatable = true;
-                        if (local.Data.type + remote.Data.type == 3 + 2 * 3)
+                        if (local.Data.type + remote.Data.type == 9)
                         {
                             edge.Rotatable = false;
                         }

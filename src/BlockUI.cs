@@ -359,7 +359,7 @@ public partial class BlockUI : MonoBehaviour
         string Dir = Application.dataPath + StringConstants.TemplatesFolder + Path;
 
         XmlSerializer xml = new XmlSerializer(typeof(List<PartsTyep>));
-        List<PartsTyep> dic = xml.Deserialize(File.OpenRead(Dir)) as List<PartsTyep>;
+        xml.Deserialize(File.OpenRead(Dir));
         return true;
     }
 
@@ -501,7 +501,7 @@ public partial class BlockUI : MonoBehaviour
     /// <param name="key"></param>
     public void UIRotateBlock(int key)
     {
-        KeyCode keyCode = (KeyCode)Enum.ToObject(typeof(KeyCode), key);
+        KeyCode keyCode = (KeyCode)key;
         Command.CmdRotateBlock(keyCode);
     }
     #endregion
@@ -522,7 +522,6 @@ public partial class BlockUI : MonoBehaviour
     {
         int tabletPC = WinAPI.GetSystemMetrics(SystemMetricsType.SM_TABLETPC);
         int digitizer = WinAPI.GetSystemMetrics(SystemMetricsType.SM_DIGITIZER);
-        int maxTouches = WinAPI.GetSystemMetrics(SystemMetricsType.SM_MAXIMUMTOUCHES);
 
         if (tabletPC == 0 || digitizer == 0)
         {
@@ -561,16 +560,7 @@ public partial class BlockUI : MonoBehaviour
     /// <param name="vector"></param>
     private void HandleZoom(Vector3 vector)
     {
-        bool b;
-        if (vector.z != 0)
-        {
-            b = true;
-        }
-        else
-        {
-            b = false;
-        }
-        Grid.UIZoom = b;
+        Grid.UIZoom = vector.z != 0;
         modelCamera.CameraControl(false, true, vector);
     }
     /// <summary>
@@ -753,12 +743,12 @@ public partial class BlockUI : MonoBehaviour
                 }
             }
         }
-        idList1 = Enumerable.Distinct(idList1).ToList();
-        idList2 = Enumerable.Distinct(idList2).ToList();
+        idList1 = idList1.Distinct().ToList();
+        idList2 = idList2.Distinct().ToList();
         idList1.AddRange(idList2);
         SearchResultList = idList1;
 
-        GroupTypes = Enumerable.Distinct(GroupTypes).ToList();
+        GroupTypes = GroupTypes.Distinct().ToList();
         if (SearchResultList.Count > 0)
         {
             searchResultBtn.SetActive(true);
@@ -814,11 +804,11 @@ public partial class BlockUI : MonoBehaviour
             SearchBlock(i.text);
         }
     }
-    public void ClearSearchText(GameObject InputField)
+    public void ClearSearchText(GameObject go)
     {
-        InputField i = InputField.GetComponent<InputField>();
+        InputField i = go.GetComponent<InputField>();
         i.text = string.Empty;
-        SearchBlock(InputField);
+        SearchBlock(go);
     }
     #region FileIO
 
@@ -932,7 +922,6 @@ public partial class BlockUI : MonoBehaviour
         foreach (GameObject go in blockBtnList)
         {
             BlockBtn b = go.GetComponent<BlockBtn>();
-            BlocksTable.Row r = b.Row;
 
             b.IsRefresh = false;
             if (go.activeSelf)

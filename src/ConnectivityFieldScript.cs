@@ -65,9 +65,8 @@ public class ConnectivityFieldScript : ConnectivityScript
         foreach (Collider c in Physics.OverlapBox(transform.TransformPoint(half + new Vector3(0f, 0.08f, 0f)), half, transform.rotation, layerMask))
         {
             ConnectivityFieldScript other = c.GetComponent<ConnectivityFieldScript>();
-            Vector3 at;
             if (other != null && other != this)
-                Match(this, other, open, out at);
+                Match(this, other, open, out _);
         }
         int count = 0;
         for (int i = 0; i < open.Length; i++)
@@ -118,8 +117,7 @@ public class ConnectivityFieldScript : ConnectivityScript
     // a 放到 b 上时连上的点数，< 0 表示冲突
     public static int MoveFitCheck(ConnectivityFieldScript a, ConnectivityFieldScript b)
     {
-        Vector3 at;
-        int count = Match(a, b, null, out at);
+        int count = Match(a, b, null, out _);
         if (count > 0 && a.Activity > 0)
             a.Comfortable = Mathf.Max(a.Comfortable, (float)count / a.Activity);
         return count;
@@ -133,13 +131,11 @@ public class ConnectivityFieldScript : ConnectivityScript
 
     public static int FitCheck(ConnectivityFieldScript a, ConnectivityFieldScript b)
     {
-        Vector3 at;
-        return RotateFitCheck(a, b, out at);
+        return RotateFitCheck(a, b, out _);
     }
 
     public static bool IsFit(ConnectivityFieldScript a, ConnectivityFieldScript b)
     {
-        Vector3 at;
-        return Match(a, b, null, out at) > 0;
+        return Match(a, b, null, out _) > 0;
     }
 }

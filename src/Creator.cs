@@ -290,8 +290,7 @@ public class Creator : MachineBehaviour
     // 导入：文件里的零件以新编号粘贴进来
     public void Import(string path)
     {
-        List<Group> groups;
-        Template template = new Template { Blocks = Read(path, out groups).Blocks };
+        Template template = new Template { Blocks = Read(path, out _).Blocks };
         if (template.Blocks.Count > 0)
             CreateTemplate(template);
     }

@@ -547,9 +547,6 @@ public class MoveState : State
             pose.CurrentValue = -100f;
         }
 
-        Ray mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
-
-        Creator creator = GetMachine<Creator>();
         foreach (var script in mOpenList)
         {
             script.Comfortable = 0.0f;
@@ -602,21 +599,21 @@ public class MoveState : State
 
         EvalGroundPose();
 
-        mPoseList.Sort(MyD);
+        mPoseList.Sort(CompareByCurrentValueDescending);
 
         Pose resultPose = mPoseList.First();
-        Pose SortbyMininalDistance = resultPose;
+        Pose nearestPose = resultPose;
         foreach (Pose pose in mPoseList)
         {
-            if (pose.CameraDistance < SortbyMininalDistance.CameraDistance &&  pose.CurrentValue >= 1f)
+            if (pose.CameraDistance < nearestPose.CameraDistance &&  pose.CurrentValue >= 1f)
             {
-                SortbyMininalDistance = pose;
+                nearestPose = pose;
             }
         }
-        if ((SortbyMininalDistance != resultPose))
+        if ((nearestPose != resultPose))
         {
-            if (SortbyMininalDistance.ConnectionHash != resultPose.ConnectionHash)
-                resultPose = SortbyMininalDistance;
+            if (nearestPose.ConnectionHash != resultPose.ConnectionHash)
+                resultPose = nearestPose;
         }
 
         Container.transform.position = resultPose.Position;
@@ -652,9 +649,9 @@ public class MoveState : State
         Container.transform.SetPositionAndRotation(cameraPosition, mOriginalUP);
 
         BoxCollider scriptCollider = script.GetComponent<BoxCollider>();
-        int layerMask = script.GetMatchLayer();
+        int matchLayer = script.GetMatchLayer();
         RaycastHit hit;
-        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f, mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << layerMask);
+        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f, mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << matchLayer);
         if (connectCheck)
         {
             
@@ -662,18 +659,18 @@ public class MoveState : State
 
             Container.transform.position = Container.transform.position + mouseRay.direction * hit.distance;
 
-            float angle = Vector3.Dot(script.transform.up, hit.collider.transform.up);
+            float align = Vector3.Dot(script.transform.up, hit.collider.transform.up);
 
             ConnectivityHingeScript targetScript = hit.collider.GetComponent<ConnectivityHingeScript>();
             if (!script.IsFit(targetScript, false)) return;
             if (Global.DebugMode) Helper.DebugDrawPoint(targetScript.transform.position, Color.green, 5, 1);
-            if (angle > 0.7f)
+            if (align > 0.7f)
             {
                 ConnectEval(script, targetScript);
 
             }
 
-            else if ((angle < -0.7f) && (!script.IsOriented))
+            else if ((align < -0.7f) && (!script.IsOriented))
             {
                 ConnectEval(script, targetScript);
 
@@ -687,16 +684,16 @@ public class MoveState : State
         Container.transform.SetPositionAndRotation(cameraPosition, mOriginalUP);
 
         BoxCollider scriptCollider = script.GetComponent<BoxCollider>();
-        int layerMask = script.GetMatchLayer();
+        int matchLayer = script.GetMatchLayer();
         RaycastHit hit;
-        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f, mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << layerMask);
+        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f, mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << matchLayer);
         if (connectCheck)
         {
 
 
             Container.transform.position = Container.transform.position + mouseRay.direction * hit.distance;
 
-            float angle = Vector3.Dot(script.transform.up, hit.collider.transform.up);
+            float align = Vector3.Dot(script.transform.up, hit.collider.transform.up);
 
             ConnectivityFixedScript targetScript = hit.collider.GetComponent<ConnectivityFixedScript>();
 
@@ -704,7 +701,7 @@ public class MoveState : State
 
             if(Global.DebugMode) Helper.DebugDrawPoint(targetScript.transform.position, Color.green, 5, 1);
 
-            if (angle > 0.7f)
+            if (align > 0.7f)
             {
                 ConnectEval(script, targetScript);
 
@@ -721,23 +718,23 @@ public class MoveState : State
         Container.transform.SetPositionAndRotation(cameraPosition, mOriginalUP);
 
         BoxCollider scriptCollider = script.GetComponent<BoxCollider>();
-        int layerMask = script.GetMatchLayer();
+        int matchLayer = script.GetMatchLayer();
         RaycastHit hit;
-        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f, mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << layerMask);
+        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f, mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << matchLayer);
         if(connectCheck)
         {
 
 
             Container.transform.position = Container.transform.position + mouseRay.direction * hit.distance;
 
-            float angle = Vector3.Dot(script.transform.up, hit.collider.transform.up);
+            float align = Vector3.Dot(script.transform.up, hit.collider.transform.up);
 
             ConnectivityAxelScript targetScript = hit.collider.GetComponent<ConnectivityAxelScript>();
 
             if (!script.IsFit(targetScript, false)) return;
             if (Global.DebugMode) Helper.DebugDrawPoint(targetScript.transform.position, Color.green, 5, 1);
 
-            if (angle > 0.7f || angle < -0.7)
+            if (align > 0.7f || align < -0.7)
             {
                 ConnectEval(script, targetScript);
 
@@ -782,9 +779,9 @@ public class MoveState : State
         Container.transform.SetPositionAndRotation(cameraPosition, mOriginalUP);
 
         BoxCollider scriptCollider = script.GetComponent<BoxCollider>();
-        int layerMask = script.GetMatchLayer();
+        int matchLayer = script.GetMatchLayer();
         RaycastHit hit;
-        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f , mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << layerMask);
+        bool connectCheck = Physics.BoxCast(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f , mouseRay.direction, out hit, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << matchLayer);
         if (connectCheck)
         {
 
@@ -793,12 +790,12 @@ public class MoveState : State
 
             Container.transform.position = Container.transform.position + mouseRay.direction * hit.distance;
 
-            float angle = Vector3.Dot(script.transform.up, hit.collider.transform.up);
+            float align = Vector3.Dot(script.transform.up, hit.collider.transform.up);
 
             ConnectivityFieldScript targetScript = hit.collider.GetComponent<ConnectivityFieldScript>();
 
             if (Global.DebugMode) Helper.DebugDrawPoint(targetScript.Center, Color.green, 5, 1);
-            if (angle > 0.7f)
+            if (align > 0.7f)
             {
                 ConnectEval(script, targetScript);
                 
@@ -813,7 +810,7 @@ public class MoveState : State
 
         Container.transform.SetPositionAndRotation(cameraPosition, mOriginalUP);
 
-        int layerMask = script.GetMatchLayer();
+        int matchLayer = script.GetMatchLayer();
 
         for(int w=0; w<=script.Width; w ++)
         {
@@ -825,7 +822,7 @@ public class MoveState : State
         
 
                 RaycastHit hit;
-                bool connectCheck = Physics.Raycast(position, mouseRay.direction, out hit, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << layerMask);
+                bool connectCheck = Physics.Raycast(position, mouseRay.direction, out hit, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << matchLayer);
                 if(connectCheck)
                 {
                     ConnectivityFieldScript targetScript = hit.collider.GetComponent<ConnectivityFieldScript>();
@@ -841,10 +838,10 @@ public class MoveState : State
         {
             Container.transform.position = cameraPosition + mouseRay.direction * targetScript.RaycastDistance;
 
-            float angle = Vector3.Dot(script.transform.up, targetScript.transform.up);
+            float align = Vector3.Dot(script.transform.up, targetScript.transform.up);
 
             if (Global.DebugMode) Helper.DebugDrawPoint(targetScript.Center, Color.green, 5, 1);
-            if (angle > 0.7f)
+            if (align > 0.7f)
             {
                 ConnectEval(script, targetScript);
             }
@@ -859,8 +856,8 @@ public class MoveState : State
         Container.transform.SetPositionAndRotation(cameraPosition, mOriginalUP);
 
         BoxCollider scriptCollider = script.GetComponent<BoxCollider>();
-        int layerMask = script.GetMatchLayer();
-        int cnt = Physics.BoxCastNonAlloc(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f + new Vector3(0.08f, 0f, 0.08f), mouseRay.direction, mRaycastHits, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << layerMask);
+        int matchLayer = script.GetMatchLayer();
+        int cnt = Physics.BoxCastNonAlloc(script.transform.TransformPoint(scriptCollider.center), scriptCollider.size * 0.5f + new Vector3(0.08f, 0f, 0.08f), mouseRay.direction, mRaycastHits, script.transform.rotation, Camera.main.GetComponent<ModelCamera>().Distance * 2, 1 << matchLayer);
         if (cnt == 0) return;
 
         for(int k=0; k<cnt; k++)
@@ -869,12 +866,12 @@ public class MoveState : State
             Container.transform.SetPositionAndRotation(cameraPosition, mOriginalUP);
             Container.transform.position += mouseRay.direction * hit.distance;
 
-            float angle = Vector3.Dot(script.transform.up, hit.collider.transform.up);
+            float align = Vector3.Dot(script.transform.up, hit.collider.transform.up);
 
             ConnectivityFieldScript targetScript = hit.collider.GetComponent<ConnectivityFieldScript>();
 
             if (Global.DebugMode) Helper.DebugDrawPoint(targetScript.Center, Color.green, 5, 1);
-            if (angle > 0.7f)
+            if (align > 0.7f)
             {
                 ConnectEval(script, targetScript);
               
@@ -923,7 +920,6 @@ public class MoveState : State
         posList.Add(new EvaluationNode<Vector3>(new Vector3(((blockX+1) * Global.UnitSize), 0.0f, blockZ * Global.UnitSize)));
         posList.Add(new EvaluationNode<Vector3>(new Vector3(blockX * Global.UnitSize, 0.0f, ((blockZ + 1) * Global.UnitSize))));
         posList.Add(new EvaluationNode<Vector3>(new Vector3(((blockX+1) * Global.UnitSize), 0.0f, ((blockZ+1) * Global.UnitSize))));
-        Vector3 grided = new Vector3(Helper.AlignRound(Handle.transform.localPosition.x, Global.UnitSize, 0f), 0f, Helper.AlignRound(Handle.transform.localPosition.z, Global.UnitSize, 0f));
         foreach (var site in posList)
         {
             Handle.transform.localPosition = site.Site;
@@ -1200,8 +1196,8 @@ public class MoveState : State
     private void AlignGridRound(Vector3 pos)
     {
         Vector3 delta = DraggingBlock.transform.position - Container.transform.position;
-        pos.x = Helper.AlignRound(pos.x, 0.8f, Global.UnitSize - delta.x);
-        pos.z = Helper.AlignRound(pos.z, 0.8f, Global.UnitSize - delta.z);
+        pos.x = Helper.AlignRound(pos.x, Global.FullUnitSize, Global.UnitSize - delta.x);
+        pos.z = Helper.AlignRound(pos.z, Global.FullUnitSize, Global.UnitSize - delta.z);
         Container.transform.position = pos;
     }
 
@@ -1272,7 +1268,7 @@ public class MoveState : State
     }
 
 
-    private static int MyD(Pose lhs, Pose rhs)
+    private static int CompareByCurrentValueDescending(Pose lhs, Pose rhs)
     {
         if (lhs.CurrentValue < rhs.CurrentValue)
         {

@@ -267,11 +267,9 @@ public class SelectState : State {
 		List<BlockInstance> tmp = new List<BlockInstance> ();
 
 		cur.Add (src);
-		int level = 0;
 		while (cur.Count > 0) {
 			foreach(BlockInstance i in cur) {
 				if (!set.Contains(i)) {
-					level++;
 					i.GetConnectBlock (tmp);
 					set.Add (i);
 				}
