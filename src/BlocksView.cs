@@ -185,7 +185,6 @@ public class BlocksView : MonoBehaviour
         virtualPhoto.ReadPixels(new Rect(0, 0, camHandle.targetTexture.width, camHandle.targetTexture.height), 0, 0);
         virtualPhoto.Apply();
         RenderTexture.active = null; //can help avoid errors
-        byte[] bytes = virtualPhoto.EncodeToPNG();
         Destroy(virtualPhoto);
         Destroy(go);
     }

@@ -40,10 +40,6 @@ public class BoundsGizmos : MonoBehaviour
             this.gameObject.SetActive(false);
         }
 
-        if ( 0.0 != Input.GetAxis("Mouse ScrollWheel"))
-        {
-        }
-
     }
 
     public void UpdateValue()

@@ -38,7 +38,7 @@ public class ColorTool : MonoBehaviour
 
         foreach (ColorTable.Row row in ColorTable.GetRowList())
         {
-            GameObject tmp = Instantiate(Temp) as GameObject;
+            GameObject tmp = Instantiate(Temp);
             tmp.name = row.ID;
             ShowTips tips = tmp.GetComponent<ShowTips>();
             tips.TipsText = row.Name;

@@ -39,7 +39,7 @@ public class DebugTool : MonoBehaviour
                     for (int h = 0; h < 4; h++)
                     {
                         CreateBlock("Basic_cube_05",
-                             new Vector3(-((float)(i) * 1.6f - Map.width / 2 * 1.6f), (float)(h) * 0.96f, -((((float)(j) * 1.6f) - Map.width / 2 * 1.6f))));
+                             new Vector3(-(i * 1.6f - Map.width / 2 * 1.6f), h * 0.96f, -(((j * 1.6f) - Map.width / 2 * 1.6f))));
                     }
                 }
             }

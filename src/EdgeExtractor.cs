@@ -7,19 +7,19 @@ public class Triangle
     public int B;
     public int C;
 
-    private static List<int> pl = new List<int>();
+    private static List<int> sortBuffer = new List<int>();
 
     public Triangle(int a, int b, int c)
     {
-        pl.Clear();
-        pl.Add(a);
-        pl.Add(b);
-        pl.Add(c);
-        pl.Sort();
+        sortBuffer.Clear();
+        sortBuffer.Add(a);
+        sortBuffer.Add(b);
+        sortBuffer.Add(c);
+        sortBuffer.Sort();
 
-        A = pl[0];
-        B = pl[1];
-        C = pl[2];
+        A = sortBuffer[0];
+        B = sortBuffer[1];
+        C = sortBuffer[2];
     }
 
     public Edge GetEdge(int n)
@@ -112,7 +112,6 @@ public static class EdgeExtractor
     {
         PositionList.Clear();
         Triangles.Clear();
-        List<int> dl = new List<int>();
 
         for (int i0 = 0; i0 < Vertices.Length; i0++)
         {

@@ -63,10 +63,10 @@ public static class Helper
 
     public static float GetR(this LEGOPrimitiveGeometryBounding b)
     {
-        var minMagnitude = new Vector3(b.AABB.minX, b.AABB.minY, b.AABB.minZ);
-        var maxMagnitude = new Vector3(b.AABB.maxX, b.AABB.maxY, b.AABB.maxZ);
-        float minLen = minMagnitude.magnitude;
-        float maxLen = maxMagnitude.magnitude;
+        var minCorner = new Vector3(b.AABB.minX, b.AABB.minY, b.AABB.minZ);
+        var maxCorner = new Vector3(b.AABB.maxX, b.AABB.maxY, b.AABB.maxZ);
+        float minLen = minCorner.magnitude;
+        float maxLen = maxCorner.magnitude;
         float result;
         if (maxLen > minLen)
             result = maxLen;
@@ -140,8 +140,8 @@ public static class Helper
 
     public static Vector3 AlignGrid(Vector3 pos)
     {
-        pos.x = (Mathf.Round((pos.x - Global.UnitSize) / 0.8f) * 0.8f) + Global.UnitSize;
-        pos.z = (Mathf.Round((pos.z - Global.UnitSize) / 0.8f) * 0.8f) + Global.UnitSize;
+        pos.x = (Mathf.Round((pos.x - Global.UnitSize) / Global.FullUnitSize) * Global.FullUnitSize) + Global.UnitSize;
+        pos.z = (Mathf.Round((pos.z - Global.UnitSize) / Global.FullUnitSize) * Global.FullUnitSize) + Global.UnitSize;
         pos.y = (Mathf.Round(pos.y / 0.32f) * 0.32f);
         return pos;
     }

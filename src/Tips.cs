@@ -75,20 +75,20 @@ public class Tips : MonoBehaviour
     /// <summary>
     /// 设置提示文字
     /// </summary>
-    public void SetTipsText(string a)
+    public void SetTipsText(string tipsText)
     {
         if (HintText == null)
         {
             HintText = transform.GetComponentInChildren<Text>();
         }
         Localize MyLocalize= HintText.transform.GetComponent<Localize>();
-        if (LocalizationManager.GetTermData(a) != null)
+        if (LocalizationManager.GetTermData(tipsText) != null)
         {
-            MyLocalize.SetTerm(a);
+            MyLocalize.SetTerm(tipsText);
         }
         else
         {
-            HintText.text = a;
+            HintText.text = tipsText;
         }
         transform.GetComponent<RectTransform>().sizeDelta = new Vector2(HintText.preferredWidth + 30, 30);
     }

@@ -5,14 +5,14 @@ using System.Security;
 public static class WinAPI
 {
     [DllImport("User32.dll", SetLastError = true, CharSet = CharSet.Auto, ThrowOnUnmappableChar = true)]
-    static extern int MessageBox(System.IntPtr p0, string p1, string p2, uint p3);
+    static extern int MessageBox(System.IntPtr hWnd, string text, string caption, uint type);
     public static MessageBoxResult MessageBox(string message, string caption, MessageBoxType type)
     {
         return (MessageBoxResult)MessageBox(System.IntPtr.Zero, message, caption, (uint)type);
     }
 
     [DllImport("User32.dll")]
-    static extern int GetSystemMetrics(int p0);
+    static extern int GetSystemMetrics(int index);
 
     public static int GetSystemMetrics(SystemMetricsType type)
     {   
