@@ -207,12 +207,12 @@ public class BlockINI : MonoBehaviour
         OpenRecentBtn openRecentBtn1 = OpenRecent1.GetComponentInChildren<OpenRecentBtn>();
         OpenRecentBtn openRecentBtn2 = OpenRecent2.GetComponentInChildren<OpenRecentBtn>();
         OpenRecentBtn openRecentBtn3 = OpenRecent3.GetComponentInChildren<OpenRecentBtn>();
-        OpenRecentBtn openRecentBtn4 = AutoSave.GetComponentInChildren<OpenRecentBtn>();
+        OpenRecentBtn autoSaveBtn = AutoSave.GetComponentInChildren<OpenRecentBtn>();
 
         openRecentBtn1.Init(m_Ini.GetString("Main", "jSave1", ""));
         openRecentBtn2.Init(m_Ini.GetString("Main", "jSave2", ""));
         openRecentBtn3.Init(m_Ini.GetString("Main", "jSave3", ""));
-        openRecentBtn4.Init(Application.streamingAssetsPath + m_Ini.GetString("Main", "jAutoSave", ""));
+        autoSaveBtn.Init(Application.streamingAssetsPath + m_Ini.GetString("Main", "jAutoSave", ""));
     }
 
     public void InitExampleUI()
@@ -407,12 +407,12 @@ public class BlockINI : MonoBehaviour
         OpenRecentBtn openRecentBtn1 = OpenRecent1.GetComponentInChildren<OpenRecentBtn>();
         OpenRecentBtn openRecentBtn2 = OpenRecent2.GetComponentInChildren<OpenRecentBtn>();
         OpenRecentBtn openRecentBtn3 = OpenRecent3.GetComponentInChildren<OpenRecentBtn>();
-        OpenRecentBtn openRecentBtn4 = AutoSave.GetComponentInChildren<OpenRecentBtn>();
+        OpenRecentBtn autoSaveBtn = AutoSave.GetComponentInChildren<OpenRecentBtn>();
 
         openRecentBtn1.Init(m_Ini.GetString("Main", "jSave1", ""));
         openRecentBtn2.Init(m_Ini.GetString("Main", "jSave2", ""));
         openRecentBtn3.Init(m_Ini.GetString("Main", "jSave3", ""));
-        openRecentBtn4.Init(Application.streamingAssetsPath + m_Ini.GetString("Main", "jAutoSave", ""));
+        autoSaveBtn.Init(Application.streamingAssetsPath + m_Ini.GetString("Main", "jAutoSave", ""));
     }
 
 

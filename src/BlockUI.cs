@@ -692,61 +692,61 @@ public partial class BlockUI : MonoBehaviour
     /// <summary>
     /// 搜索 零件
     /// </summary>
-    /// <param name="strSearchGear"></param>
-    public void SearchBlock(string strSearchGear)
+    /// <param name="searchText"></param>
+    public void SearchBlock(string searchText)
     {
         SearchResultList.Clear();
         GroupTypes.Clear();
-        List<string> idList1 = new List<string>();
-        List<string> idList2 = new List<string>();
+        List<string> exactIds = new List<string>();
+        List<string> partialIds = new List<string>();
         foreach (GameObject b in blockBtnList)
         {
             b.SetActive(false);
             b.transform.SetParent(blockContent.transform.parent);
             BlockBtn temp = b.GetComponent<BlockBtn>();
-            if (temp.Row.ID.IndexOf(strSearchGear, StringComparison.OrdinalIgnoreCase) != -1
-                || temp.Row.Key.IndexOf(strSearchGear, StringComparison.OrdinalIgnoreCase) != -1
-                || temp.Row.Name.IndexOf(strSearchGear, StringComparison.OrdinalIgnoreCase) != -1)
+            if (temp.Row.ID.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) != -1
+                || temp.Row.Key.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) != -1
+                || temp.Row.Name.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) != -1)
             {
-                if (temp.Row.ID == strSearchGear || temp.Row.Key == strSearchGear
-                    || temp.Row.Name == strSearchGear)
+                if (temp.Row.ID == searchText || temp.Row.Key == searchText
+                    || temp.Row.Name == searchText)
                 {
-                    idList1.Add(temp.Row.ID);
+                    exactIds.Add(temp.Row.ID);
                 }
                 else
                 {
-                    idList2.Add(temp.Row.ID);
+                    partialIds.Add(temp.Row.ID);
                 }
                 GroupTypes.Add(temp.Row.Type);
             }
             else if (Tags != null && Tags.Exists(t => t.ID == temp.Row.ID))
             {
                 string tag = Tags.Find(t => t.ID == temp.Row.ID).Tag;
-                if (tag.IndexOf(strSearchGear, StringComparison.OrdinalIgnoreCase) != -1)
+                if (tag.IndexOf(searchText, StringComparison.OrdinalIgnoreCase) != -1)
                 {
                     string[] tagWords = tag.Split(' ');
                     bool isExact = false;
                     foreach (string word in tagWords)
                     {
-                        if (word == strSearchGear)
+                        if (word == searchText)
                         {
-                            idList1.Add(temp.Row.ID);
+                            exactIds.Add(temp.Row.ID);
                             isExact = true;
                             break;
                         }
                     }
                     if (!isExact)
                     {
-                        idList2.Add(temp.Row.ID);
+                        partialIds.Add(temp.Row.ID);
                     }
                     GroupTypes.Add(temp.Row.Type);
                 }
             }
         }
-        idList1 = idList1.Distinct().ToList();
-        idList2 = idList2.Distinct().ToList();
-        idList1.AddRange(idList2);
-        SearchResultList = idList1;
+        exactIds = exactIds.Distinct().ToList();
+        partialIds = partialIds.Distinct().ToList();
+        exactIds.AddRange(partialIds);
+        SearchResultList = exactIds;
 
         GroupTypes = GroupTypes.Distinct().ToList();
         if (SearchResultList.Count > 0)

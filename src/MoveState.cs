@@ -567,7 +567,7 @@ public class MoveState : State
                 ConnectivityFieldScript fieldScript = (ConnectivityFieldScript)script;
                 if (fieldScript == null) continue;
                 if (fieldScript.Activity == 0) continue;
-                if (IsSoloMode) SearchFieldConnectivityPose3(cameraPosition, fieldScript); else if(fieldScript.FieldData.HaveHole) SearchFieldConnectivityPose2(cameraPosition, fieldScript);
+                if (IsSoloMode) SearchFieldConnectivityPoseAllHits(cameraPosition, fieldScript); else if(fieldScript.FieldData.HaveHole) SearchFieldConnectivityPoseByPoints(cameraPosition, fieldScript);
                 else
                 SearchFieldConnectivityPose(cameraPosition, fieldScript);
             }
@@ -804,7 +804,7 @@ public class MoveState : State
     }
 
 
-    private void SearchFieldConnectivityPose2(Vector3 cameraPosition, ConnectivityFieldScript script)
+    private void SearchFieldConnectivityPoseByPoints(Vector3 cameraPosition, ConnectivityFieldScript script)
     {
         Ray mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 
@@ -849,7 +849,7 @@ public class MoveState : State
         hitCache.Clear();
     }
 
-    private void SearchFieldConnectivityPose3(Vector3 cameraPosition, ConnectivityFieldScript script)
+    private void SearchFieldConnectivityPoseAllHits(Vector3 cameraPosition, ConnectivityFieldScript script)
     {
         Ray mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 

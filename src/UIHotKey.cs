@@ -129,17 +129,17 @@ public class UIHotKey : MonoBehaviour {
     {
         if (ParentBtn)
         {
-            Toggle BtnToggle = ParentBtn.GetComponent<Toggle>();
-            if (BtnToggle.isOn != isOn)
+            Toggle ParentToggle = ParentBtn.GetComponent<Toggle>();
+            if (ParentToggle.isOn != isOn)
             {
-                BtnToggle.isOn = isOn;
+                ParentToggle.isOn = isOn;
             }
         }
 
-        Toggle BtnToggle2 = GetComponent<Toggle>();
-        if (BtnToggle2 && BtnToggle2.isOn != isOn)
+        Toggle BtnToggle = GetComponent<Toggle>();
+        if (BtnToggle && BtnToggle.isOn != isOn)
         {
-            BtnToggle2.isOn = isOn;
+            BtnToggle.isOn = isOn;
         }
     }
 
