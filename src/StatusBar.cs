@@ -38,7 +38,6 @@ public class StatusBar : MonoBehaviour
     public void SetTextCopy(string Str)
     {
         Information.text = Str;
-        TextGenerator TG = Information.cachedTextGenerator;
         RectTransform rect = Information.transform.GetComponent<RectTransform>();
         rect.sizeDelta = new Vector2(Information.preferredWidth, rect.sizeDelta.y);
         RectTransform rect2 = TagEditorBtn.transform.GetComponent<RectTransform>();

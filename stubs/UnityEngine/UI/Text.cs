@@ -4,7 +4,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         string m_Text = string.Empty;
-        TextGenerator m_Generator;
 
         public string text
         {
@@ -23,11 +22,6 @@ namespace UnityEngine.UI
                 }
                 return longest * 14 * 0.5f; // default font size 14, a character about half as wide
             }
-        }
-
-        public TextGenerator cachedTextGenerator
-        {
-            get { return m_Generator ?? (m_Generator = new TextGenerator()); }
         }
     }
 }
